@@ -1,5 +1,8 @@
 using UnityEngine;
 
+public delegate void CloseEventHandler();
+public delegate void ConfirmEventHandler(bool confirm);
+
 /// <summary>
 /// Shared confirm dialog. The text is chosen by type, and the result reaches listeners through
 /// static events, so subscribers stay attached across popups until they unsubscribe.

@@ -1,5 +1,8 @@
 using UnityEngine;
 
+public delegate void LongTouchEventHandler(Vector2 touchPos);
+public delegate void WipeEventHandler(SwipeDirection direction);
+
 public class DeviceManager : SingletonMono<DeviceManager> {
 
 	public static event LongTouchEventHandler longTouchEvent;

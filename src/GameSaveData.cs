@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate void ReadySkillEventHandler();
+
 /// <summary>
 /// Display data for one skill. The string fields are built by SkillDataInfo.UpdateSkillDetailInfo.
 /// sumCoolTime is the seconds elapsed toward the next ready point.

@@ -116,7 +116,7 @@ public class GiftBoxItem : MonoBehaviour, iConnectResult
         if (this.giftInfo.itemID == ItemID.NONE)
             return;
 
-        SingletonMono<ItemTooltip>.Instance.ShowTooltip(this.icon.transform.position, this.item, this, 1, TooltipType.GiftboxInventory);
+        SingletonMono<ItemTooltip>.Instance.ShowTooltip(this.icon.transform.position, this.item, this, 1, 20);
     }
 
     public void OnClickGet()

@@ -98,6 +98,6 @@ public class HonorPointItem : MonoBehaviour
         if (this.item.itemID == ItemID.NONE)
             return;
 
-        SingletonMono<ItemTooltip>.Instance.ShowTooltip(this.icon.transform.position, this.item, this, 1, TooltipType.GiftboxInventory);
+        SingletonMono<ItemTooltip>.Instance.ShowTooltip(this.icon.transform.position, this.item, this, 1, 20);
     }
 }

@@ -426,7 +426,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 				rest = script.GetItem().Consume(rest);
 				if(script.GetItem().GetCount() == 0)
 				{
-					script.SetEmpty();
+					script.SetEmpty(true);
 				}
 				else
 				{
@@ -712,7 +712,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 						// The source slot is emptied only after its contents have been re-added.
 						// The re-add never targets this slot, because an empty slot was already
 						// found before it.
-						script.SetEmpty();
+						script.SetEmpty(true);
 						return;
 					}
 				}
@@ -739,7 +739,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 			if(selectedItemInfo.itemType == ItemType.Rune)
 			{
 				SingletonMono<RuneInventory>.Instance.AddItem(selectedItemInfo.Clone());
-				selectedSlot.SetEmpty();
+				selectedSlot.SetEmpty(true);
 			}
 			else
 			{
@@ -762,7 +762,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 				if(SingletonMono<Inventory>.Instance.CheckCanAdd(selectedItemInfo))
 				{
 					SingletonMono<Inventory>.Instance.AddItem(selectedItemInfo.Clone());
-					SingletonMono<RuneInventory>.Instance.selectedSlot.SetEmpty();
+					SingletonMono<RuneInventory>.Instance.selectedSlot.SetEmpty(true);
 					SingletonMono<RuneInventory>.Instance.SetUnselectSlot();
 				}
 				else
@@ -1128,7 +1128,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 
 					if(updateMenuCaller is InventoryItemSlot)
 					{
-						slots[i].SetEmpty();
+						slots[i].SetEmpty(true);
 					}
 				}
 
@@ -1156,7 +1156,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 				
 				if(updateMenuCaller is InventoryItemSlot)
 				{
-					selectedSlot.SetEmpty();
+					selectedSlot.SetEmpty(true);
 					SetUnselectSlots();
 				}
 				else if(updateMenuCaller is RuneItemSlot)
@@ -1232,7 +1232,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 				if(selectedSlot == null)
 					return;
 
-				selectedSlot.SetEmpty();
+				selectedSlot.SetEmpty(true);
 				SetUnselectSlots();
 				SetButtonsDisable();
 			}
@@ -1254,7 +1254,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 		SingletonMono<GameTooltip>.Instance.Show(GameTooltipType.GetItem, toolTipText, 0);
 		
 		Singleton<DataManager>.Instance.IncreaseAsset(gainAsset, gainAmount, AssetGainReason.ChestOpen);
-		selectedSlot.SetEmpty();
+		selectedSlot.SetEmpty(true);
 		SetUnselectSlots();
 		SetButtonsDisable();
 	}

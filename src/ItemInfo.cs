@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+public delegate void RemoveItemEventHandler();
+
 
 public class ItemInfo
 {
@@ -538,7 +540,7 @@ public class ItemInfo
                     else
                         ret += string.Format("{0}: +{1:F1}%", statName, GetFactorValue(statAddList[i].statFactor, 1));
                 }
-                else if (statAddList[i].increaseType == StatType.Percentage)
+                else if (statAddList[i].increaseType == IncreaseType.Rate)
                 {
 					if(increaseLevel)
 						ret += string.Format ("{0}: +{1:F1}%", Locale.Text (statAddList[i].statType.ToString ()), GetFactorValue (statAddList[i].statFactor, increaseLevel, 1));

@@ -11,7 +11,6 @@ public interface iConnectFail {
 
 public interface iConnectResult {
     void CheckResult(bool val);
-    void CheckFail();
 }
 
 public delegate void OpponentFoundEventHandler(UserData userData);

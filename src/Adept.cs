@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Adept : Mage
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.ADEPT;
+	}
+}

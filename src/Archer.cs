@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Archer : Range
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.ARCHER;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Armageddon : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Armageddon;
+	}
+}

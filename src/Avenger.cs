@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Avenger : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Avenger;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Blademaster : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Blademaster;
+	}
+}

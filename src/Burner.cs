@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Burner : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Burner;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Captain : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Captain;
+	}
+}

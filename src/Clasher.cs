@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Clasher : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.CLASHER;
+	}
+}

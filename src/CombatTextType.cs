@@ -1,0 +1,6 @@
+public enum CombatTextType
+{
+	Normal,
+	Evade,
+	Heal,
+}

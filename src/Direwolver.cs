@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Direwolver : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Direwolver;
+	}
+}

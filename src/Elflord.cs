@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Elflord : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Elflord;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Elfmarshal : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Elfmarshal;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Elfranger : Range
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Elfranger;
+	}
+}

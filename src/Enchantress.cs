@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Enchantress : Mage
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Enchantress;
+	}
+}

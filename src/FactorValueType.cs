@@ -1,0 +1,12 @@
+public enum FactorValueType
+{
+	Attack,
+	Defence,
+	HP,
+	AttackSpeed,
+	CriticalDamage,
+	DamageReduce,
+	Unbeatable,
+	Abnormal,
+	Regen,
+}

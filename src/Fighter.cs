@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Fighter : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Fighter;
+	}
+}

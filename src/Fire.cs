@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Fire : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Fire;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Flameheart : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Flameheart;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Flare : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Flare;
+	}
+}

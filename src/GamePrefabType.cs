@@ -1,0 +1,9 @@
+public enum GamePrefabType
+{
+	Unit,
+	Bullet,
+	Tile,
+	Effect,
+	UI,
+	CombatText,
+}

@@ -1,0 +1,11 @@
+public enum GameTooltipType
+{
+	Skill,
+	GiftBox,
+	Pause,
+	SkillAutoSet,
+	SkillAutoUnset,
+	Restart,
+	GetItem,
+	Custom,
+}

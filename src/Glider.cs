@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Glider : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.GLIDER;
+	}
+}

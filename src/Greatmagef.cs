@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Greatmagef : Mage
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Greatmagef;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Hero : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Hero;
+	}
+}

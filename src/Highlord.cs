@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Highlord : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Highlord;
+	}
+}

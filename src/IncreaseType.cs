@@ -1,0 +1,6 @@
+public enum IncreaseType
+{
+	Add,
+	Mul,
+	Rate,
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Inferno : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Inferno;
+	}
+}

@@ -1,0 +1,6 @@
+public enum ItemClass
+{
+	None,
+	Light,
+	Heavy,
+}

@@ -1,0 +1,8 @@
+public enum ItemQuality
+{
+	Normal,
+	Rare,
+	Epic,
+	Legend,
+	Artifact,
+}

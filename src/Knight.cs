@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Knight : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Knight;
+	}
+}

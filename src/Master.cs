@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Master : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Master;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Necromancer : Mage
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Necromancer;
+	}
+}

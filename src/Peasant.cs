@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Peasant : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Peasant;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Pillager : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Pillager;
+	}
+}

@@ -1,0 +1,8 @@
+public enum PopupType
+{
+	GameOver,
+	Menu,
+	Purchase,
+	Purchase2,
+	Purchase3,
+}

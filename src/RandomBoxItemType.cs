@@ -1,0 +1,6 @@
+public enum RandomBoxItemType
+{
+	EpicItem,
+	LegendItem,
+	Artifact,
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Ranger : Range
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Ranger;
+	}
+}

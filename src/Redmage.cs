@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Redmage : Mage
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Redmage;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Rouser : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Rouser;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Shyde : Mage
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Shyde;
+	}
+}

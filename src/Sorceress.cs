@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Sorceress : Mage
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Sorceress;
+	}
+}

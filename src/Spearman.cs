@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Spearman : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Spearman;
+	}
+}

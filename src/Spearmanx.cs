@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Spearmanx : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Spearmanx;
+	}
+}

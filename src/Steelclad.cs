@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Steelclad : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Steelclad;
+	}
+}

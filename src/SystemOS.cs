@@ -1,0 +1,5 @@
+public enum SystemOS
+{
+	Android,
+	iOS,
+}

@@ -1,0 +1,8 @@
+public enum SystemPopupType
+{
+	Upgrade,
+	Change,
+	ShallYouDownload,
+	ServerDown,
+	ConnectError,
+}

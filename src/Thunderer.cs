@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Thunderer : Mage
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Thunderer;
+	}
+}

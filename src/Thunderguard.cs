@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Thunderguard : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Thunderguard;
+	}
+}

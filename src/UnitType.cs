@@ -1,0 +1,11 @@
+public enum UnitType
+{
+	Dealer,
+	Tanker,
+	Healer,
+	Buffer,
+	MageDealer,
+	DarkMageDealer,
+	DrakeMeleeDealer,
+	Monster,
+}

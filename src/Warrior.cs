@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Warrior : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Warrior;
+	}
+}

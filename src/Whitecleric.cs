@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Whitecleric : Mage
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.Whitecleric;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WolfRider : Melee
+{
+	protected override UnitID GetID()
+	{
+		return UnitID.WolfRider;
+	}
+}

@@ -1,0 +1,7 @@
+public enum eTutorialType
+{
+	Gift,
+	Stat,
+	Unit,
+	PvP,
+}

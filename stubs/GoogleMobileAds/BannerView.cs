@@ -1,0 +1,30 @@
+// Stand-in for AdMob's GoogleMobileAds.Api.BannerView (the AdMob plug-in is not here): nothing is
+// shown; the banner remembers its request and whether it was asked to show.
+namespace GoogleMobileAds.Api
+{
+	public class BannerView
+	{
+		public readonly string adUnitId;
+		public readonly AdSize adSize;
+		public readonly AdPosition position;
+		public AdRequest request;
+		public bool shown;
+
+		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+		{
+			this.adUnitId = adUnitId;
+			this.adSize = adSize;
+			this.position = position;
+		}
+
+		public void LoadAd(AdRequest request)
+		{
+			this.request = request;
+		}
+
+		public void Show()
+		{
+			shown = true;
+		}
+	}
+}
