@@ -131,22 +131,23 @@ public abstract class Unit : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Enemy stats follow the stage on the same curves as hero upgrades, at level = stage. A boss gets
-	/// GetBossPower times the HP and bossAttackPower times the attack. Skills come from
-	/// SkillManager, cut by stage, at skill level stage/10.
+	/// Enemy stats follow the stage on the same curves as hero upgrades, at level (stage+1)/2, e.g.
+	/// stage 12 fights like upgrade level 6. A boss gets GetBossPower times the HP and bossAttackPower
+	/// times the attack. Skills come from SkillManager, cut by stage, at skill level stage/10.
 	/// </summary>
 	void SetStageData()
 	{
 		int stage = SingletonMono<GameManager>.Instance.GetCurrentStage();
+		int level = (stage + 1) / 2;
 		UnitManager unitManager = SingletonMono<UnitManager>.Instance;
 		float attackPower = unitManager.IsBossStage() ? DataManager.bossAttackPower : 1f;
 
-		SetAttack(Util.ToLong(DataManager.GetLevelValue(StatType.Attack, stage) * attackPower));
-		SetMaxHP(Util.ToLong(DataManager.GetLevelValue(StatType.Vitility, stage) * unitManager.GetBossPower()));
+		SetAttack(Util.ToLong(DataManager.GetLevelValue(StatType.Attack, level) * attackPower));
+		SetMaxHP(Util.ToLong(DataManager.GetLevelValue(StatType.Vitility, level) * unitManager.GetBossPower()));
 		if (this is Melee)
-			SetDefence(DataManager.GetLevelValue(StatType.Defence, stage));
-		SetCriticalRate(DataManager.GetLevelValueFloat(StatType.Critical, stage));
-		evadeRate = Mathf.Clamp(DataManager.GetLevelValueFloat(StatType.Evade, stage), 0f, 80f);
+			SetDefence(DataManager.GetLevelValue(StatType.Defence, level));
+		SetCriticalRate(DataManager.GetLevelValueFloat(StatType.Critical, level));
+		evadeRate = Mathf.Clamp(DataManager.GetLevelValueFloat(StatType.Evade, level), 0f, 80f);
 		sumTimeAttack = attackSpeed / 2f;
 
 		stageSkillList.Clear();
