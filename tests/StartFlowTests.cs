@@ -1,0 +1,108 @@
+using GameServerStandIn;
+using Xunit;
+
+public class StartFlowTests
+{
+	[Fact]
+	public void ConnectLoadsTheAccountAndStartsTheBattle()
+	{
+		var h = new Harness();
+		Assert.Equal("True", h.Show("StartManager.server1.enabled"));
+		Assert.Equal("disabled", h.Show("StartManager.connect"));
+		h.Do("set StartManager.server1.value true");
+		h.Do("tap StartManager.OnValueChange");
+		Assert.Equal("enabled", h.Show("StartManager.connect"));
+		string screen = h.Do("tap StartManager.OnClickConnect") + h.Do("wait 10");
+		Account a = h.Account();
+		Assert.Contains("label /UI Root/stageText: \"1\"", screen);
+		Assert.Contains("label /UI Root/goldText: \"" + a.Get("Gold") + "\"", screen);
+		Assert.Contains("label /UI Root/jewelText: \"" + a.Get("Jewel") + "\"", screen);
+		Assert.True(GameManager.isInited);
+		Assert.NotEqual("null", h.Show("UIAPManager.controller"));
+		Assert.NotEmpty(Harness.Get<UnitManager>().allyUnits);
+		Assert.NotEmpty(Harness.Get<UnitManager>().enemyUnits);
+	}
+
+	[Fact]
+	public void FirstRunAsksForANameAndTheSecondStartDoesNot()
+	{
+		var h = new Harness();
+		Assert.Contains("shown /UI Root/Popup/PopupSetName", h.Connect());
+		h.Do("set PopupSetName.userName Tester");
+		Assert.Equal("enabled", h.Show("PopupSetName.button"));
+		Assert.Contains("hidden /UI Root/Popup/PopupSetName", h.Do("tap PopupSetName.OnClick"));
+		Assert.Equal("Tester", h.Account().Get("UserName"));
+		h.Start();
+		Assert.DoesNotContain("PopupSetName", h.Connect());
+		Assert.Equal("Tester", DataManager.Instance.userData.userName);
+	}
+
+	[Fact]
+	public void TheBattleIsSavedAndARestartLoadsTheSameStageAndGold()
+	{
+		var h = new Harness();
+		h.Connect();
+		h.Do("set PopupSetName.userName Tester");
+		h.Do("tap PopupSetName.OnClick");
+		h.Do("wait 30");
+		UserData u = DataManager.Instance.userData;
+		Assert.True(u.currentStage > 1);
+		Account a = h.Account();
+		Assert.Equal(u.currentStage.ToString(), a.Get("CurrentStage"));
+		Assert.Equal(DataManager.Instance.GetAsset(AssetType.Gold).ToString(), a.Get("Gold"));
+		h.Start();
+		string screen = h.Connect();
+		Assert.Equal(a.Get("CurrentStage"), DataManager.Instance.userData.currentStage.ToString());
+		Assert.Contains("label /UI Root/goldText: \"" + a.Get("Gold") + "\"", screen);
+		Assert.Contains("label /UI Root/stageText: \"" + DataManager.Instance.userData.GetRestartStage() + "\"", screen);
+	}
+}
+
+public class StartFailureTests
+{
+	[Fact]
+	public void AnUnreachableServerShowsTheConnectErrorWhoseButtonReloadsTheStart()
+	{
+		var h = new Harness("http://127.0.0.1:9/");
+		Assert.Contains("shown /UI Root/PopupSystem(Clone)", h.Screen);
+		Assert.Contains("label /UI Root/PopupSystem(Clone)/title: \"Connect Error\"", h.Screen);
+		StartManager before = Harness.Get<StartManager>();
+		h.Do("tap PopupSystem.OnClickButton");
+		Assert.NotSame(before, Harness.Get<StartManager>());
+		Assert.Equal("Connect Error", h.Show("PopupSystem.title"));
+	}
+
+	[Fact]
+	public void ADownServerShowsItsNoticeAndTheButtonQuits()
+	{
+		var server = new GameServer(0);
+		server.State.Config.ServerInfo = "SERVERDOWN";
+		server.State.Config.Description = "Maintenance";
+		server.Start();
+		try
+		{
+			var h = new Harness(server.Url);
+			Assert.Contains("label /UI Root/PopupSystem(Clone)/content: \"Maintenance\"", h.Screen);
+			Assert.Contains("quit", h.Do("tap PopupSystem.OnClickButton"));
+		}
+		finally { server.Stop(); }
+	}
+
+	[Fact]
+	public void AWorldMarkedOffLeavesConnectDisabled()
+	{
+		var server = new GameServer(0);
+		server.State.Config.ServerOn[2] = false;
+		server.Start();
+		try
+		{
+			var h = new Harness(server.Url);
+			Assert.Equal("False", h.Show("StartManager.server3.enabled"));
+			h.Do("set StartManager.server3.value true");
+			h.Do("tap StartManager.OnValueChange");
+			Assert.Equal(3, DataManager.server);
+			Assert.Equal("disabled", h.Show("StartManager.connect"));
+		}
+		finally { server.Stop(); }
+	}
+}
