@@ -3,6 +3,8 @@
 //   set Type[#n].field[.field] value  sets a widget's value as the player would (its change handlers run)
 //   wait seconds                      runs the game
 //   show Type[#n].field[.field]       prints a widget's value or text, or any value
+//   key Escape                        presses the key for one frame (the device's back key)
+//   touch x,y seconds                 holds a finger on the screen at x,y (pixels from the bottom left), then lifts it
 //   quit
 // After tap and set the game runs SettleSeconds, and after each command what changed on screen is printed.
 using System;
@@ -21,7 +23,7 @@ namespace Host
 		public float SettleSeconds = 1f;
 		public readonly ScreenWatch Screen = new ScreenWatch();
 		readonly TextWriter output;
-		int errorsShown;
+		int errorsShown, urlsShown;
 
 		public Commands(TextWriter output) { this.output = output ?? TextWriter.Null; }
 
@@ -38,8 +40,10 @@ namespace Host
 					case "set": Set(words[1], words.Length > 2 ? words[2] : ""); Player.Run(SettleSeconds); break;
 					case "wait": Player.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 					case "show": output.WriteLine("value " + words[1] + ": " + Show(words[1])); break;
+					case "key": Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); Player.Run(SettleSeconds); break;
+					case "touch": Touch(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); Player.Run(SettleSeconds); break;
 					case "quit": Application.Quit(); break;
-					default: output.WriteLine("unknown command: " + words[0] + " (tap, set, wait, show, quit)"); break;
+					default: output.WriteLine("unknown command: " + words[0] + " (tap, set, wait, show, key, touch, quit)"); break;
 				}
 			}
 			catch (Exception e)
@@ -57,6 +61,8 @@ namespace Host
 			foreach (string l in Screen.Changes()) output.WriteLine(l);
 			for (; errorsShown < Player.Errors.Count; errorsShown++)
 				output.WriteLine("error: " + Player.Errors[errorsShown].Split('\n')[0].Trim());
+			for (; urlsShown < Player.OpenedUrls.Count; urlsShown++)
+				output.WriteLine("opened " + Player.OpenedUrls[urlsShown]);
 			if (Player.QuitRequested) output.WriteLine("quit");
 			output.Flush();
 		}
@@ -119,6 +125,14 @@ namespace Host
 			if (ps.Length < given) return false;
 			for (int i = given; i < ps.Length; i++) if (!ps[i].IsOptional) return false;
 			return true;
+		}
+
+		static void Touch(string at, float seconds)
+		{
+			string[] xy = at.Split(',');
+			Player.Touch(new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
+			Player.Run(seconds);
+			Player.Release();
 		}
 
 		public void Set(string target, string value)

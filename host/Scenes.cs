@@ -164,6 +164,12 @@ namespace Host
 			InventoryCharacter ic = ((GameObject)Resources.Load("Prefabs/UI/InventoryCharacter")).AddComponent<InventoryCharacter>();
 			for (EquipmentType t = EquipmentType.Foot; t <= EquipmentType.Weapon; t++)
 				ic.slotContainer.transform.Find("CharInventory" + t).gameObject.AddComponent<CharInventoryItem>();
+			// The unit effects and the spawn explosion remove themselves: the explosion when its particles end.
+			foreach (EffectType t in Enum.GetValues(typeof(EffectType)))
+				((GameObject)Resources.Load("Prefabs/Effect/" + t)).AddComponent<AutoDestroy>();
+			GameObject explosion = (GameObject)Resources.Load("Prefabs/Effect/Explosion17");
+			explosion.AddComponent<ParticleSystem>();
+			explosion.AddComponent<CFX_AutoDestructShuriken>();
 		}
 
 		static void BuildPopups()
@@ -180,10 +186,34 @@ namespace Host
 			PopupSetName sn = GameObject.Find("/UI Root/Popup/PopupSetName").GetComponent<PopupSetName>();
 			sn.userName.label = sn.userNameText;
 			sn.userName.onChange.Add(new EventDelegate(sn, "OnChange"));
+			// The settings popup: 7 titles with their button captions (Start fills them), and the performance list runs OnPerformanceChange.
+			MenuPopup mp = GameObject.Find("/UI Root/Popup/PopupMenu").GetComponent<MenuPopup>();
+			mp.label = Many<UILabel>("/UI Root/Popup/PopupMenu/Popup/Label{0}", 14);
+			mp.performance.onChange.Add(new EventDelegate(mp, "OnPerformanceChange"));
+			// The account list's notice shows in its info panel.
+			PopupMyAccountList al = GameObject.Find("/UI Root/Popup/PopupMyAccountList").GetComponent<PopupMyAccountList>();
+			al.infoLabel.transform.parent = al.info.transform;
 			UnitPopup up = GameObject.Find("/UI Root/Popup/PopupUnit").GetComponent<UnitPopup>();
 			Set(up, "popup", GameObject.Find("/UI Root/Popup/PopupUnit/Popup"));
 			up.slotItems = Many<UnitSlotItem>("/UI Root/Popup/PopupUnit/Popup/Slot{0}", Global.MAX_CHARACTER_SLOT);
 			for (int i = 0; i < up.slotItems.Length; i++) up.slotItems[i].index = i;
+			// The profile: its two scroll panels (heroes, runes) and the four ranks (Season, 8vs8, 5vs5, 3vs3), each a panel with its labels and badge.
+			PopupUserInfo ui = GameObject.Find("/UI Root/Popup/PopupUserInfo").GetComponent<PopupUserInfo>();
+			ui.childPanel = new[] { Add<UIPanel>("/UI Root/Popup/PopupUserInfo/Popup/Heroes"), Add<UIPanel>("/UI Root/Popup/PopupUserInfo/Popup/Runes") };
+			string rank = "/UI Root/Popup/PopupUserInfo/Popup/Rank{0}/";
+			ui.rating = Many<UILabel>(rank + "rating", 4);
+			ui.ranking = Many<UILabel>(rank + "ranking", 4);
+			ui.grade = Many<UILabel>(rank + "grade", 4);
+			ui.title = Many<UILabel>(rank + "title", 4);
+			ui.frame1 = Many<UISprite>(rank + "frame1", 4);
+			ui.frame2 = Many<UISprite>(rank + "frame2", 4);
+			ui.badge = Many<UISprite>(rank + "badge", 4);
+			// The ranking's pick list runs OnChangeSelect; Global is on.
+			PopupRanking pr = GameObject.Find("/UI Root/Popup/PopupRanking").GetComponent<PopupRanking>();
+			pr.popupRanking.onChange.Add(new EventDelegate(pr, "OnChangeSelect"));
+			pr.globalToggle.value = true;
+			// The spin's reward button shows when the wheel stops.
+			GameObject.Find("/UI Root/Popup/PopupSpin").GetComponent<SpinGame>().btnReward.SetActive(false);
 		}
 
 		static void BuildUI()
@@ -221,6 +251,8 @@ namespace Host
 
 			// Party slots and the stat buttons (labels Attack, Stamina, Defence, Evade, Critical, HP Regen).
 			ui.characterButtons.AddRange(Many<CharacterButton>("/UI Root/Characters/Slot{0}", Global.MAX_CHARACTER_SLOT));
+			// A fallen hero's revival costs one heart ("Revival: 1").
+			foreach (CharacterButton b in ui.characterButtons) b.needJewelForRevive.text = "1";
 			StatType[] stats = { StatType.Attack, StatType.Vitility, StatType.Defence, StatType.Evade, StatType.Critical, StatType.Regen };
 			for (int i = 0; i < stats.Length; i++)
 			{

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using GooglePlayGames;
 using UnityEngine;
 
 namespace Host
@@ -13,6 +14,8 @@ namespace Host
 		public string DeviceId;         // GAME_DEVICE_ID / --device
 		public SystemLanguage Language; // GAME_LANGUAGE / --language
 		public int Seed;                // GAME_SEED / --seed
+		public string PlayerId = "local-player";  // GAME_PLAYER_ID / --player: the Google Play Games player signed in
+		public string PlayerName = "Player";      // GAME_PLAYER_NAME / --player-name
 
 		public static string DataDir
 		{
@@ -40,6 +43,8 @@ namespace Host
 				DeviceId = Get("device", "GAME_DEVICE_ID", "device-1"),
 				Language = Enum.Parse<SystemLanguage>(Get("language", "GAME_LANGUAGE", "English"), true),
 				Seed = int.Parse(Get("seed", "GAME_SEED", "1")),
+				PlayerId = Get("player", "GAME_PLAYER_ID", "local-player"),
+				PlayerName = Get("player-name", "GAME_PLAYER_NAME", "Player"),
 			};
 		}
 
@@ -51,6 +56,13 @@ namespace Host
 			Player.Language = Language;
 			Player.Seed = Seed;
 			Player.Reset();
+			// A start signs in afresh, as this player.
+			if (PlayGamesPlatform.Instance != null) PlayGamesPlatform.Instance.SignOut();
+			Social.Active = null;
+			PlayGamesPlatform.PlayerId = PlayerId;
+			PlayGamesPlatform.PlayerName = PlayerName;
+			// The player's picture comes from the game server, as the stand-in serves one for any name.
+			PlayGamesPlatform.PlayerImageUrl = new Uri(new Uri(serverUrl), "portrait/" + Uri.EscapeDataString(PlayerId) + ".png").ToString();
 			DataManager.URL = serverUrl;
 		}
 	}

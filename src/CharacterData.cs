@@ -492,8 +492,8 @@ public class CharacterData
     }
 
     /// <summary>
-    /// This sums the cost of every level bought for stats 0 to 8, pricing each level by its own
-    /// index. Example: UpgradeLevel[0] = 3 adds the costs of levels 0, 1 and 2. Read it before
+    /// This sums the cost of every level bought for stats 0 to 8, as UpgradeButton charged it.
+    /// Example: UpgradeLevel[0] = 3 adds the costs of levels 1, 2 and 3. Read it before
     /// ResetStats, because afterwards it returns 0.
     /// </summary>
     public int GetRefundStatsAmount()
@@ -504,7 +504,7 @@ public class CharacterData
             for (int level = 0; level < UpgradeLevel[i]; level++)
             {
                 // This local hides the needAmount field, which plays no part in the refund.
-                int needAmount = DataManager.GetNeedAssetAmount((StatType)i, level);
+                int needAmount = DataManager.GetNeedAssetAmount((StatType)i, level + 1);
                 amount += needAmount;
             }
         }

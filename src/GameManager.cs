@@ -33,6 +33,8 @@ public class GameManager : SingletonMono<GameManager> {
 	bool     Drag = false;
 
 	static float sumTime;
+	static int sumFrame = -1;
+	static float frameDeltaTime;
 
 	void Awake() {
 		// Keeps the screen on while the game runs.
@@ -332,6 +334,11 @@ public class GameManager : SingletonMono<GameManager> {
 				minLimitDeltaTime = (1f / 30f);
 			}
 
+			// Time builds up once per frame, and every caller in a frame gets the same answer.
+			if (sumFrame == Time.frameCount) return frameDeltaTime;
+			sumFrame = Time.frameCount;
+			frameDeltaTime = 0;
+
 			if (sumTime <= minLimitDeltaTime) {
 				sumTime += Time.deltaTime;
 				return 0;
@@ -340,7 +347,8 @@ public class GameManager : SingletonMono<GameManager> {
 			float deltaTime = sumTime;
 			sumTime = 0;
 
-			return deltaTime * SingletonMono<GameManager>.Instance.gameSpeed;
+			frameDeltaTime = deltaTime * SingletonMono<GameManager>.Instance.gameSpeed;
+			return frameDeltaTime;
 		}
 	}
 

@@ -955,6 +955,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 
 		if (this.updateMenuCaller is InventoryItemSlot)
 		{
+			PopupConfirmMagicExtract.confirmPopupEvent -= OnConfirmExtractEvent;
 			PopupConfirmMagicExtract.confirmPopupEvent += OnConfirmExtractEvent;
 			SingletonMono<PopupConfirmMagicExtract>.Instance.Show();
 		}
@@ -986,6 +987,8 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 
 			Invoke("ShowExtractResult",0.5f);
 		}
+		else if (!(this.updateMenuCaller is InventoryItemSlot))
+			ConfirmPopup.confirmPopupEvent -= OnConfirmExtractEvent;
 	}
 
 	/// <summary>

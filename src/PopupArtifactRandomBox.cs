@@ -16,10 +16,9 @@ public class PopupArtifactRandomBox : SingletonMono<PopupArtifactRandomBox> {
 		
 		// Old rows are removed before loading so a second Show does not add a duplicate list.
 		Util.DestroyChild(grid.transform);
-		StartCoroutine(coLoadItem());
-		
 		var popup = GameObject.Find("/UI Root/Popup/PopupArtifactRandomBox/Popup");
 		SingletonMono<UIManager>.Instance.PopupAnimation(popup, PopupAnimationType.Open);
+		StartCoroutine(coLoadItem());
 	}
 	
 	/// <summary>

@@ -22,10 +22,10 @@ public class PopupCharacterInfo : SingletonMono<PopupCharacterInfo> {
 		classInfo.text = string.Format("{0}({1})", data.unitClassName, data.unitTypeName);
 		statBonus.text = string.Format("{0}:{1}", Locale.Text("Bonus Stat"), data.GetStatBonusText());
 		
-		SetSkillView();
-
 		GameObject target = GameObject.Find("/UI Root/Popup/PopupCharacterInfo/Popup");
 		SingletonMono<UIManager>.Instance.PopupAnimation(target, PopupAnimationType.Open, 0);
+
+		SetSkillView();
 	}
 	
 	void SetSkillView() {

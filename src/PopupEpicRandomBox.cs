@@ -16,10 +16,9 @@ public class PopupEpicRandomBox : SingletonMono<PopupEpicRandomBox>
         // Old entries are cleared so that a repeated Show does not stack duplicates.
         Util.DestroyChild(grid.transform);
 
-        StartCoroutine(coLoadItem());
-
         GameObject go = GameObject.Find("/UI Root/Popup/PopupEpicRandomBox/Popup");
         UIManager.Instance.PopupAnimation(go, PopupAnimationType.Open, 0f);
+        StartCoroutine(coLoadItem());
     }
 
     IEnumerator coLoadItem()

@@ -17,10 +17,9 @@ public class PopupLegendRandomBox : SingletonMono<PopupLegendRandomBox>
 
         ItemTooltip.Instance.DisapearTooltip();
 
-        StartCoroutine(coLoadItem());
-
         GameObject go = GameObject.Find("/UI Root/Popup/PopupLegendRandomBox/Popup");
         UIManager.Instance.PopupAnimation(go, PopupAnimationType.Open, 0f);
+        StartCoroutine(coLoadItem());
     }
 
     IEnumerator coLoadItem()

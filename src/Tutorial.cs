@@ -166,7 +166,7 @@ public class Tutorial : SingletonMono<Tutorial>
 
 		// Built here rather than in SetText because the user name exists only after the popup
 		// closes.
-		textStep3.text = string.Format("{0} 님이라, 굉장히 멋진 이름이네요.\r\n어쩐지 혼란한 이 세계를 구원해 줄 것만 같은 느낌이 들어요.", Singleton<DataManager>.Instance.GetUserName());
+		textStep3.text = string.Format("{0} 님이라, 굉장히 멋진 이름이네요.\r\n어쩐지 혼란한 이 세계를 구원해 줄 것만 같은 느낌이 들어요.", Singleton<DataManager>.Instance.userData.userName);
 		step2.SetActive(false);
 		step3.SetActive(true);
 	}

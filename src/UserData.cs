@@ -858,7 +858,7 @@ public class UserData
 		if (!this.reviewed)
 		{
 			this.reviewed = true;
-			this.IncreaseAsset(AssetType.Jewel, DataManager.GetJewelForReview(), AssetGainReason.Review);
+			Singleton<DataManager>.Instance.IncreaseAsset(AssetType.Jewel, DataManager.GetJewelForReview(), AssetGainReason.Review);
 		}
 		
 		this.needToSave = true;

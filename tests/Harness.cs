@@ -37,7 +37,7 @@ public class Harness
 	public Harness(string url = null)
 	{
 		string id = Guid.NewGuid().ToString("N").Substring(0, 12);
-		Settings = new Settings { PrefsFile = Path.Combine(Path.GetTempPath(), "gametest-" + id + ".prefs"), DeviceId = "test-" + id, Language = SystemLanguage.English, Seed = 1 };
+		Settings = new Settings { PrefsFile = Path.Combine(Path.GetTempPath(), "gametest-" + id + ".prefs"), DeviceId = "test-" + id, PlayerId = "player-" + id, Language = SystemLanguage.English, Seed = 1 };
 		Url = url ?? Server.Url;
 		Screen = Start();
 	}

@@ -138,7 +138,7 @@ namespace GameServerStandIn
 			State = state ?? new ServerState();
 		}
 
-		/// <summary>Reads settings: GAME_SERVER_PORT, GAME_SERVER_STATE_FILE, GAME_SERVER_OFF (e.g. "3,5"), GAME_SERVER_EVENT, GAME_SERVER_DOWN (description), GAME_SERVER_HERO_IDS (e.g. "10,11,12").</summary>
+		/// <summary>Reads settings: GAME_SERVER_PORT, GAME_SERVER_STATE_FILE, GAME_SERVER_OFF (e.g. "3,5"), GAME_SERVER_EVENT, GAME_SERVER_DOWN (description), GAME_SERVER_VERSION (the latest client version), GAME_SERVER_HERO_IDS (e.g. "10,11,12").</summary>
 		public static GameServer FromEnvironment(string portArg = null)
 		{
 			string portText = portArg ?? Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
@@ -159,6 +159,8 @@ namespace GameServerStandIn
 			if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_EVENT"), out ev)) c.EventServer = ev;
 			string down = Environment.GetEnvironmentVariable("GAME_SERVER_DOWN");
 			if (!string.IsNullOrEmpty(down)) { c.ServerInfo = "SERVERDOWN"; c.Description = down; }
+			string version = Environment.GetEnvironmentVariable("GAME_SERVER_VERSION");
+			if (!string.IsNullOrEmpty(version)) c.Version = version;
 			string heroes = Environment.GetEnvironmentVariable("GAME_SERVER_HERO_IDS");
 			if (!string.IsNullOrEmpty(heroes)) c.HeroUnitIDs = Array.ConvertAll(heroes.Split(','), h => int.Parse(h.Trim(), CultureInfo.InvariantCulture));
 			return s;

@@ -482,16 +482,17 @@ namespace GameServerStandIn
 			return a.Ratings.TryGetValue(key, out v) ? v : Config.InitRating;
 		}
 
-		List<Account> Ranked(World w, string key, string lang = null)
+		/// <summary>The players by rating under key (all of the world's accounts, those without one at InitRating, or only the rated ones).</summary>
+		List<Account> Ranked(World w, string key, string lang = null, bool all = false)
 		{
-			return w.Accounts.Values.Where(a => a.Ratings.ContainsKey(key) && (lang == null || a.Get("Language") == lang))
-				.OrderByDescending(a => a.Ratings[key]).ThenBy(a => a.No).ToList();
+			return w.Accounts.Values.Where(a => (all || a.Ratings.ContainsKey(key)) && (lang == null || a.Get("Language") == lang))
+				.OrderByDescending(a => Rating(a, key)).ThenBy(a => a.No).ToList();
 		}
 
-		/// <summary>1-based rank among the players with a rating under key, 0 if the player has none.</summary>
+		/// <summary>1-based place in the world's ranking under key.</summary>
 		int Rank(World w, string key, Account a)
 		{
-			return a.Ratings.ContainsKey(key) ? Ranked(w, key).IndexOf(a) + 1 : 0;
+			return Ranked(w, key, null, true).IndexOf(a) + 1;
 		}
 
 		Reply FindOpponent(World w, Request q)
@@ -544,10 +545,10 @@ namespace GameServerStandIn
 			string key = RatingKey(w, q["PvPType"], q.Int("Season"));
 			Reply r = new Reply();
 			int n = 0;
-			foreach (Account a in Ranked(w, key, lang).Take(Config.RankingListSize)) {
+			foreach (Account a in Ranked(w, key, lang, true).Take(Config.RankingListSize)) {
 				n++;
 				r.Add((n - 1).ToString(CultureInfo.InvariantCulture), new Reply().Add("UserID", a.UserID).Add("UserName", a.Get("UserName"))
-					.Add("UserPortrait", a.Get("UserPortrait")).Add("Rating", a.Ratings[key]).Add("Ranking", n));
+					.Add("UserPortrait", a.Get("UserPortrait")).Add("Rating", Rating(a, key)).Add("Ranking", n));
 			}
 			return r.Add("Count", n);
 		}

@@ -1,5 +1,6 @@
 // Stand-in for AdMob's GoogleMobileAds.Api.BannerView (the AdMob plug-in is not here): nothing is
-// shown; the banner remembers its request and whether it was asked to show.
+// shown; the banner remembers its request and whether it was asked to show, and the last banner
+// shown is kept (the one the screen would hold).
 namespace GoogleMobileAds.Api
 {
 	public class BannerView
@@ -9,6 +10,7 @@ namespace GoogleMobileAds.Api
 		public readonly AdPosition position;
 		public AdRequest request;
 		public bool shown;
+		public static BannerView current;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
 		{
@@ -25,6 +27,7 @@ namespace GoogleMobileAds.Api
 		public void Show()
 		{
 			shown = true;
+			current = this;
 		}
 	}
 }

@@ -24,6 +24,10 @@ namespace UnityEngine
 		// Marks the key as pressed during the next frame (Input.GetKeyDown).
 		public static void PressKey(KeyCode key) { Input.pending.Add(key); }
 
+		// A finger on the screen at that point (pixels from the bottom left) from the next frame, until Release.
+		public static void Touch(Vector2 position) { Input.Hold(position); }
+		public static void Release() { Input.released = true; }
+
 		// One frame: level loads due, Start, Update, Invokes due, coroutines, LateUpdate, deferred
 		// destroys; then game time advances by FrameStep.
 		public static void Frame()
@@ -75,6 +79,7 @@ namespace UnityEngine
 			Random.Reseed();
 			Application.loadedLevel = 0;
 			Input.pending.Clear();
+			Input.touching = false;
 			Input.BeginFrame();
 			OpenedUrls = new List<string>();
 			Errors = new List<string>();

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.WWW and UnityEngine.WWWForm (Unity engine is not here). The request goes
 // out for real over HTTP and is finished inside the constructor, so a run repeats exactly; a host
-// that cannot be reached ends with error set within a few seconds.
+// that cannot be reached ends with error set within a few seconds. The only network here is this
+// machine's, so a host other than the loopback one is not tried: it ends with error set at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,6 +61,7 @@ namespace UnityEngine
 		{
 			try
 			{
+				if (!req.RequestUri.IsLoopback) throw new HttpRequestException("Cannot resolve destination host");
 				using (HttpResponseMessage resp = client.Send(req))
 				{
 					var ms = new MemoryStream();
