@@ -131,14 +131,14 @@ public abstract class Unit : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Enemy stats follow the stage on the same curves as hero upgrades, at level (stage+1)/2, e.g.
-	/// stage 12 fights like upgrade level 6. A boss gets GetBossPower times the HP and bossAttackPower
+	/// Enemy stats follow the stage on the same curves as hero upgrades, at level (stage+1)/2 and at
+	/// least 1 (a PvP match from stage 1 returns to stage 0), e.g. stage 12 fights like upgrade level 6. A boss gets GetBossPower times the HP and bossAttackPower
 	/// times the attack. Skills come from SkillManager, cut by stage, at skill level stage/10.
 	/// </summary>
 	void SetStageData()
 	{
 		int stage = SingletonMono<GameManager>.Instance.GetCurrentStage();
-		int level = (stage + 1) / 2;
+		int level = Mathf.Max(1, (stage + 1) / 2);
 		UnitManager unitManager = SingletonMono<UnitManager>.Instance;
 		float attackPower = unitManager.IsBossStage() ? DataManager.bossAttackPower : 1f;
 

@@ -468,12 +468,12 @@ namespace GameServerStandIn
 
 		static string SeasonKey(Ladder l) { return l.Type + "#" + l.Season; }
 
-		/// <summary>The rating key of a PvP type: PVP3/PVP5/PVP8/Ladder as they are, a season ladder with its season.</summary>
+		/// <summary>The rating key of a PvP type: PVP3/PVP5/PVP8 as they are, a season ladder (Ladder is the season ladder) with its season.</summary>
 		static string RatingKey(World w, string pvpType, int season = 0)
 		{
 			Ladder l = w.GetLadder(pvpType);
 			if (l == null) return pvpType;
-			return pvpType + "#" + (season > 0 ? season : l.Season);
+			return l.Type + "#" + (season > 0 ? season : l.Season);
 		}
 
 		int Rating(Account a, string key)
@@ -507,7 +507,7 @@ namespace GameServerStandIn
 			long mine;
 			if (!byPower) mine = Rating(me, key);
 			else if (!long.TryParse(q["BattlePower"], NumberStyles.Integer, CultureInfo.InvariantCulture, out mine)) mine = me.GetLong(powerKey);
-			Account opp = w.Accounts.Values.Where(a => a != me)
+			Account opp = w.Accounts.Values.Where(a => a != me && HasTeam(a))
 				.OrderBy(a => Math.Abs((byPower ? a.GetLong(powerKey) : Rating(a, key)) - mine))
 				.ThenBy(a => w.PvPHistories.Count(h => h.UserNo == me.No && h.OpponentNo == a.No))
 				.ThenBy(a => a.No).FirstOrDefault();
@@ -522,6 +522,16 @@ namespace GameServerStandIn
 			w.PvPHistories.Add(h);
 			return new Reply().Add("0", Record(w, opp, me)).Add("PvPHistoryNo", h.No).Add("Season", w.SeasonLadder.Season).Add("EndDate", w.SeasonLadder.EndDate)
 				.Add("NewSeason", w.NewSeasonLadder.Season).Add("NewEndDate", w.NewSeasonLadder.EndDate);
+		}
+
+		/// <summary>A hero in one of the saved slots (SlotData pairs isOpen,unitID; 0 is no unit).</summary>
+		static bool HasTeam(Account a)
+		{
+			string[] slots = a.Get("SlotData").Split(',');
+			for (int i = 1; i < slots.Length; i += 2) {
+				if (slots[i].Length > 0 && slots[i] != "0") return true;
+			}
+			return false;
 		}
 
 		Reply PvPResultWin(World w, Request q)
