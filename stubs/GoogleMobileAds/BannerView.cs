@@ -5,8 +5,6 @@ namespace GoogleMobileAds.Api
 {
 	public class BannerView
 	{
-		public readonly string adUnitId;
-		public readonly AdSize adSize;
 		public readonly AdPosition position;
 		public AdRequest request;
 		public bool shown;
@@ -14,8 +12,6 @@ namespace GoogleMobileAds.Api
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
 		{
-			this.adUnitId = adUnitId;
-			this.adSize = adSize;
 			this.position = position;
 		}
 

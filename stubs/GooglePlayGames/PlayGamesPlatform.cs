@@ -75,7 +75,7 @@ namespace GooglePlayGames
 			Dictionary<string, long> entries;
 			if (user.authenticated && leaderboardID != null && scores.TryGetValue(leaderboardID, out entries))
 			{
-				foreach (KeyValuePair<string, long> e in entries) list.Add(new PlayGamesScore(leaderboardID, e.Key, e.Value));
+				foreach (KeyValuePair<string, long> e in entries) list.Add(new PlayGamesScore(e.Key, e.Value));
 				list.Sort((a, b) => ((PlayGamesScore)b).value.CompareTo(((PlayGamesScore)a).value));
 			}
 			if (callback != null) callback(list.ToArray());
@@ -124,13 +124,11 @@ namespace GooglePlayGames
 
 	public class PlayGamesScore : IScore
 	{
-		public readonly string leaderboardID;
 		public readonly long value;
 		readonly string mUserID;
 
-		public PlayGamesScore(string leaderboardID, string userID, long value)
+		public PlayGamesScore(string userID, long value)
 		{
-			this.leaderboardID = leaderboardID;
 			mUserID = userID;
 			this.value = value;
 		}

@@ -26,9 +26,6 @@ public class EventDelegate
 
 	public Parameter[] parameters;
 
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-
 	public EventDelegate(MonoBehaviour target, string methodName)
 	{
 		mTarget = target;

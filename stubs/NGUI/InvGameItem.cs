@@ -4,14 +4,12 @@ public class InvGameItem
 	// Values 0 to 11 are cast in by the caller.
 	public enum Quality { }
 
-	public int baseItemID;
 	public InvBaseItem baseItem;
 	public Quality quality;
 	public int itemLevel;
 
 	public InvGameItem(int id, InvBaseItem bi)
 	{
-		baseItemID = id;
 		baseItem = bi;
 	}
 }

@@ -26,9 +26,6 @@ namespace UnityEngine.Purchasing
 			return instance;
 		}
 
-		// The key the game gave for checking Google Play receipts.
-		public string googlePlayPublicKey { get { return googlePlay.publicKey; } }
-
 		// Test hook: the next purchase of a listed product pays, with this transaction id.
 		public static void NextPurchasePays(string transactionID)
 		{

@@ -11,7 +11,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static int loadedLevel { get; internal set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get { return Player.Language; } }
 
@@ -21,7 +20,6 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in new List<GameObject>(Scene.roots))
 				if (!g.dontDestroyOnLoad) Scene.DestroyNow(g, true);
-			loadedLevel = index;
 			Time.levelLoadTime = Time.now;
 			if (Player.LevelLoader != null) Player.LevelLoader(index);
 		}

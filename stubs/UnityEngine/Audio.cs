@@ -7,7 +7,6 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; }
 		public int frequency { get; private set; }
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
@@ -17,7 +16,6 @@ namespace UnityEngine
 			AudioClip clip = new AudioClip();
 			clip.name = name;
 			clip.samples = lengthSamples;
-			clip.channels = channels;
 			clip.frequency = frequency;
 			return clip;
 		}
@@ -35,7 +33,6 @@ namespace UnityEngine
 
 		// Names of the clips played through this source, oldest first (Play and PlayOneShot).
 		public readonly List<string> playedClips = new List<string>();
-		public string lastPlayedClip { get { return playedClips.Count > 0 ? playedClips[playedClips.Count - 1] : null; } }
 
 		// A looping clip plays until stopped; another ends after its length in game time.
 		public bool isPlaying
@@ -57,9 +54,6 @@ namespace UnityEngine
 
 		public void Stop() { playing = false; }
 
-		public void Pause() { playing = false; }
-
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			if (clip == null) return;

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Component and UnityEngine.Behaviour (Unity engine is not here).
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -16,7 +14,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 

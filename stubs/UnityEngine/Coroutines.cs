@@ -97,10 +97,10 @@ namespace UnityEngine
 			else if (y is IEnumerator nested) c.waitFor = Start(c.owner, nested);
 		}
 
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine, Coroutine co)
+		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
 		{
 			foreach (Coroutine c in running)
-				if (ReferenceEquals(c.owner, owner) && (ReferenceEquals(c, co) || (routine != null && ReferenceEquals(c.routine, routine))))
+				if (ReferenceEquals(c.owner, owner) && routine != null && ReferenceEquals(c.routine, routine))
 					c.done = true;
 		}
 

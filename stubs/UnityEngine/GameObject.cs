@@ -118,7 +118,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			var list = new List<T>();

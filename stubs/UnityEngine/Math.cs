@@ -155,6 +155,5 @@ namespace UnityEngine
 	{
 		public int value;
 		public static implicit operator LayerMask(int i) { return new LayerMask { value = i }; }
-		public static implicit operator int(LayerMask m) { return m.value; }
 	}
 }

@@ -25,8 +25,7 @@ namespace UnityEngine
 			return Coroutines.Start(this, (IEnumerator)m.Invoke(this, null));
 		}
 
-		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine, null); }
-		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, null, routine); }
+		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
 
 		// Calls the parameterless method (of any access) by name after time game seconds, as long
 		// as this component is not destroyed.

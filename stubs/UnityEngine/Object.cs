@@ -23,7 +23,6 @@ namespace UnityEngine
 			return ReferenceEquals(x, y);
 		}
 		public static bool operator !=(Object x, Object y) { return !(x == y); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return other is Object o ? this == o : (other == null && IsNull(this)); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -37,7 +36,6 @@ namespace UnityEngine
 			else if (!Scene.pendingDestroys.Contains(obj)) Scene.pendingDestroys.Add(obj);
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -119,15 +117,11 @@ namespace UnityEngine
 
 		// Scene objects only (never Resources assets); by default only objects active in the
 		// hierarchy, as Unity; includeInactive also returns those on inactive objects.
-		public static Object FindObjectOfType(Type type) { return FindObjectOfType(type, false); }
 		public static Object FindObjectOfType(Type type, bool includeInactive)
 		{
 			foreach (Object o in Scene.AllObjects(type, includeInactive)) return o;
 			return null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T), false); }
 		public static T FindObjectOfType<T>(bool includeInactive) where T : Object { return (T)FindObjectOfType(typeof(T), includeInactive); }
-		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Scene.AllObjects(type, false)).ToArray(); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return new List<Object>(Scene.AllObjects(typeof(T), false)).ConvertAll(o => (T)o).ToArray(); }
 	}
 }

@@ -77,7 +77,6 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			PlayerPrefs.Reload();
 			Random.Reseed();
-			Application.loadedLevel = 0;
 			Input.pending.Clear();
 			Input.touching = false;
 			Input.BeginFrame();

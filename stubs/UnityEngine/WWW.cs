@@ -20,7 +20,6 @@ namespace UnityEngine
 		Texture2D tex;
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
-		public byte[] bytes { get { return body; } }
 		public string text { get { return new UTF8Encoding(false).GetString(body).TrimStart('\uFEFF'); } }
 
 		// The reply as an image: a PNG gives its size (pixels are not decoded); anything else gives
