@@ -6,14 +6,7 @@ using Xunit;
 public class AccountTests
 {
 	// A new device, connected, with its nickname set.
-	static Harness Named(string name, string url = null)
-	{
-		var h = new Harness(url);
-		h.Connect();
-		h.Do("set PopupSetName.userName " + name);
-		h.Do("tap PopupSetName.OnClick");
-		return h;
-	}
+	static Harness Named(string name, string url = null) { return new Harness(url).Named(name); }
 
 	[Fact]
 	public void KoreanFirstRunShowsTheTutorialStepsAroundTheNicknameWhichSurvivesARestart()
@@ -127,9 +120,7 @@ public class AccountTests
 		var b = new Harness();
 		b.Settings.PlayerId = a.Settings.PlayerId;
 		b.Start();
-		b.Connect();
-		b.Do("set PopupSetName.userName Beta");
-		b.Do("tap PopupSetName.OnClick");
+		b.Named("Beta");
 		string screen = b.Do("tap MenuPopup.OnClickChange");
 		Assert.Contains("shown /UI Root/Popup/PopupMyAccountList", screen);
 		Assert.Contains("grid/Item0/userName: \"Alpha\"", screen);

@@ -9,11 +9,7 @@ public class BattleTests
 	// A named player in the battle (against the shared server, or the one given).
 	static Harness Battle(GameServer server = null)
 	{
-		var h = new Harness(server?.Url);
-		h.Connect();
-		h.Do("set PopupSetName.userName Tester");
-		h.Do("tap PopupSetName.OnClick");
-		return h;
+		return new Harness(server?.Url).Named("Tester");
 	}
 
 	// A server whose new accounts start with that many heroes (Champion, Whitemage, Marksman, ...).

@@ -65,6 +65,15 @@ public class Harness
 			+ Do("tap StartManager.OnClickConnect") + Do("wait 10");
 	}
 
+	// Connects to world 1 and gives the nickname a first run asks for.
+	public Harness Named(string name)
+	{
+		Connect();
+		Do("set PopupSetName.userName " + name);
+		Do("tap PopupSetName.OnClick");
+		return this;
+	}
+
 	public Account Account(int world = 1) { return Server.State.GetAccount(world, Settings.DeviceId); }
 
 	string Take()

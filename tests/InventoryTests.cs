@@ -9,10 +9,7 @@ public class InventoryTests
 	// started again so the game decodes them; the Inventory tab is open (the hero panel opens with it).
 	internal static Harness Bag(string bag, string runes = "", params string[] fields)
 	{
-		var h = new Harness();
-		h.Connect();
-		h.Do("set PopupSetName.userName Tester");
-		h.Do("tap PopupSetName.OnClick");
+		var h = new Harness().Named("Tester");
 		lock (Harness.Server.State)
 		{
 			Account a = h.Account();

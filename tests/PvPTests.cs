@@ -10,21 +10,12 @@ public class PvPTests
 	// Alice is saved first (the opponent), then Bob plays on the PvP tab; own server, heroes per account.
 	static Harness Players(GameServer s, out Account alice, out Account bob)
 	{
-		var a = new Harness(s.Url);
-		Name(a, "Alice");
+		var a = new Harness(s.Url).Named("Alice");
 		alice = s.State.GetAccount(1, a.Settings.DeviceId);
-		var h = new Harness(s.Url);
-		Name(h, "Bob");
+		var h = new Harness(s.Url).Named("Bob");
 		bob = s.State.GetAccount(1, h.Settings.DeviceId);
 		h.Do("tap UIManager.OnClickMenuButton /UI Root/MainMenu/Buttons/PvP");
 		return h;
-	}
-
-	static void Name(Harness h, string name)
-	{
-		h.Connect();
-		h.Do("set PopupSetName.userName " + name);
-		h.Do("tap PopupSetName.OnClick");
 	}
 
 	static GameServer Server(int heroes = 1)

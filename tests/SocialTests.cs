@@ -10,10 +10,7 @@ public class SocialTests
 	{
 		var h = new Harness(url);
 		if (language != h.Settings.Language) { h.Settings.Language = language; h.Start(); }
-		h.Connect();
-		h.Do("set PopupSetName.userName " + name);
-		h.Do("tap PopupSetName.OnClick");
-		return h;
+		return h.Named(name);
 	}
 
 	static long Jewel() { return DataManager.Instance.GetAsset(AssetType.Jewel); }

@@ -40,10 +40,7 @@ public class StartFlowTests
 	[Fact]
 	public void TheBattleIsSavedAndARestartLoadsTheSameStageAndGold()
 	{
-		var h = new Harness();
-		h.Connect();
-		h.Do("set PopupSetName.userName Tester");
-		h.Do("tap PopupSetName.OnClick");
+		var h = new Harness().Named("Tester");
 		h.Do("wait 30");
 		UserData u = DataManager.Instance.userData;
 		Assert.True(u.currentStage > 1);

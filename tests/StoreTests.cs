@@ -11,10 +11,7 @@ public class StoreTests
 	// A named player on the Store tab.
 	static Harness Play()
 	{
-		var h = new Harness();
-		h.Connect();
-		h.Do("set PopupSetName.userName Tester");
-		h.Do("tap PopupSetName.OnClick");
+		var h = new Harness().Named("Tester");
 		h.Do("tap UIManager.OnClickMenuButton /UI Root/MainMenu/Buttons/Store");
 		return h;
 	}
