@@ -12,21 +12,9 @@ public class BattleTests
 		return new Harness(server?.Url).Named("Tester");
 	}
 
-	// A server whose new accounts start with that many heroes (Champion, Whitemage, Marksman, ...).
-	static GameServer Server(int heroes)
-	{
-		var s = new GameServer(0);
-		s.State.Config.StartHeroCount = heroes;
-		s.Start();
-		return s;
-	}
-
+	static GameServer Server(int heroes) { return Harness.NewServer(heroes); }
 	static UnitManager Units { get { return Harness.Get<UnitManager>(); } }
-
-	static void Kill(Unit u)
-	{
-		while (!u.IsDie()) u.OnBeHit(null, u.maxHp * 10, false);
-	}
+	static void Kill(Unit u) { Harness.Kill(u); }
 
 	static string UntilShown(Harness h, string popup, int seconds = 120)
 	{

@@ -74,6 +74,20 @@ public class Harness
 		return this;
 	}
 
+	// A server of its own whose new accounts start with that many heroes (Champion, Whitemage, Marksman, ...).
+	public static GameServer NewServer(int heroes)
+	{
+		var s = new GameServer(0);
+		s.State.Config.StartHeroCount = heroes;
+		s.Start();
+		return s;
+	}
+
+	public static void Kill(Unit u)
+	{
+		while (!u.IsDie()) u.OnBeHit(null, u.maxHp * 10, false);
+	}
+
 	public Account Account(int world = 1) { return Server.State.GetAccount(world, Settings.DeviceId); }
 
 	string Take()

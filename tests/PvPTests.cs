@@ -18,20 +18,9 @@ public class PvPTests
 		return h;
 	}
 
-	static GameServer Server(int heroes = 1)
-	{
-		var s = new GameServer(0);
-		s.State.Config.StartHeroCount = heroes;
-		s.Start();
-		return s;
-	}
-
+	static GameServer Server(int heroes = 1) { return Harness.NewServer(heroes); }
 	static UnitManager Units { get { return Harness.Get<UnitManager>(); } }
-
-	static void Kill(Unit u)
-	{
-		while (!u.IsDie()) u.OnBeHit(null, u.maxHp * 10, false);
-	}
+	static void Kill(Unit u) { Harness.Kill(u); }
 
 	// From stage 2 or later (a match from stage 1 returns to stage 0), taps a mode's Search and runs
 	// until the match has begun (the intro takes about 11 s).
