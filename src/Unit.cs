@@ -60,6 +60,7 @@ public abstract class Unit : MonoBehaviour
 	const float UNBEATABLE_DAMAGE_RATE = 0.2f;
 	const int MULTISHOT_COUNT = 3;
 	const float KILL_GOLD_PER_STAGE = 10f;
+	const float PVP_DAMAGE_GROWTH_TIME = 30f;
 
 	/// <summary>
 	/// Sets the class defaults (reach, speed, attack interval) before the stats are applied.
@@ -380,7 +381,8 @@ public abstract class Unit : MonoBehaviour
 		Vector3 pos = GetCurPos();
 		Vector3 goal = target.GetCurPos();
 		float distance = Vector2.Distance(pos, goal);
-		float step = Mathf.Clamp(moveSpeed * deltaTime, 0f, distance - attackRange);
+		// Stops just inside reach, so float rounding can't leave the unit a hair outside it.
+		float step = Mathf.Clamp(moveSpeed * deltaTime, 0f, distance - attackRange * 0.99f);
 		if (step <= 0f)
 			return;
 
@@ -589,6 +591,9 @@ public abstract class Unit : MonoBehaviour
 		damage *= Mathf.Clamp(1f - GetBuffValue(FactorValueType.DamageReduce, 0f) * 0.01f, 0f, 1f);
 		if (HasBuff(FactorValueType.Unbeatable))
 			damage *= UNBEATABLE_DAMAGE_RATE;
+		// A PvP hit grows by its own amount every PVP_DAMAGE_GROWTH_TIME seconds of the duel, so every
+		// duel ends (UnitManager holds the duel timer at 0 outside PvP).
+		damage *= 1f + SingletonMono<UnitManager>.Instance.sumTimeForPvP / PVP_DAMAGE_GROWTH_TIME;
 
 		long finalDamage = Util.ToLong(damage);
 		if (finalDamage < 1)

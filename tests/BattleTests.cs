@@ -92,6 +92,28 @@ public class BattleTests
 		finally { s.Stop(); }
 	}
 
+	// A lone melee hero walks up to each enemy and strikes (walking into reach leaves it in reach), so
+	// the battle keeps clearing stages; the review popup at stage 30 is closed as a player would.
+	[Fact]
+	public void ALoneMeleeHeroKeepsClearingPastStageForty()
+	{
+		GameServer s = Server(1);
+		try
+		{
+			var h = Battle(s);
+			foreach (StatType t in new[] { StatType.Attack, StatType.Vitility, StatType.Defence })
+				DataManager.Instance.GetCharacterData(UnitID.Champion).UpgradeLevel[(int)t] = 80;
+			Units.UpdateUnitData();
+			GameManager gm = Harness.Get<GameManager>();
+			gm.SetStage(18);
+			for (int i = 0; i < 400 && gm.stage <= 40; i++)
+				if (h.Do("wait 1").Contains("shown /UI Root/Popup/PopupEvent"))
+					h.Do("tap UIManager.OnClickCloseEvent");
+			Assert.True(gm.stage > 40);
+		}
+		finally { s.Stop(); }
+	}
+
 	// Job 3: when the party falls the game-over popup shows; Restart starts again at the restart stage.
 	[Fact]
 	public void APartyWipeShowsGameOverAndRestartStartsAgain()

@@ -33,10 +33,10 @@ public class PvPTests
 		return screen + h.Do("wait 2");
 	}
 
-	static string Until(Harness h, string text)
+	static string Until(Harness h, string text, int seconds = 60)
 	{
 		string screen = "";
-		for (int i = 0; i < 60 && !screen.Contains(text); i++) screen += h.Do("wait 1");
+		for (int i = 0; i < seconds && !screen.Contains(text); i++) screen += h.Do("wait 1");
 		return screen;
 	}
 
@@ -101,7 +101,7 @@ public class PvPTests
 	}
 
 	// Job 2: a win reports PvPResultWin, pays 200 jewels and counts the win; a loss counts a loss;
-	// either way the game goes back to the stage before the one it left.
+	// either way the game goes back to the stage before the one it left. An even duel ends too.
 	[Fact]
 	public void AWinPaysAndReportsALossCountsAndTheStageReturns()
 	{
@@ -133,6 +133,12 @@ public class PvPTests
 			Assert.Contains("label /UI Root/pvpLabel: \"Total Record: 1/1  Win Rate: 50%\"", screen);
 			Assert.Equal(1, DataManager.Instance.userData.PvP3Loose);
 			Assert.Equal((1, 1), (bob.WinCount, bob.LoseCount));
+
+			// An even duel (each side out-regenerates the other's hits at first) still ends, as the hits grow with the duel's time.
+			Upgrade(alice, 0);
+			Match(h, "PVP3");
+			Assert.Matches("Title: \"PvP (Win|Lose)!\"", Until(h, "Popup3/Title", 120));
+			Assert.Contains("label /UI Root/stageText: ", Until(h, "stageTitleText: \"stage\""));
 		}
 		finally { s.Stop(); }
 	}
