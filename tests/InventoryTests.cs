@@ -123,7 +123,7 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void DeleteAsksAndEmptiesTheSlot()
+	public void DeleteAsksAndEmptiesTheSlotAndAnEmptiedBagStaysEmpty()
 	{
 		var h = Bag("1,1,59,1,");
 		h.Do("tap InventoryItemSlot#0.OnClickItem");
@@ -132,6 +132,16 @@ public class InventoryTests
 		h.Do("tap ConfirmPopup.OnClickOK");
 		Assert.Null(Slot(0));
 		Assert.StartsWith("59,1,", Inventory.Instance.GetEncodeData());
+		// The bag's last item: the emptied bag is saved on quitting, and the next start finds it empty.
+		h.Do("tap InventoryItemSlot#1.OnClickItem");
+		h.Do("tap Inventory.OnClickDelete");
+		h.Do("tap ConfirmPopup.OnClickOK");
+		h.Do("key Escape");
+		h.Do("tap ConfirmPopup.OnClickOK");
+		h.Do("wait 2");
+		h.Start();
+		h.Connect();
+		Assert.Equal("", Inventory.Instance.GetEncodeData());
 	}
 
 	[Fact]

@@ -16,7 +16,7 @@ public class SocialTests
 	static long Jewel() { return DataManager.Instance.GetAsset(AssetType.Jewel); }
 
 	[Fact]
-	public void TheDailyQuestShowsItsInfoUntilTheKillsAreDoneThenGrantsTheStepsJewels()
+	public void TheDailyQuestShowsItsInfoUntilTheKillsAreDoneThenGrantsTheStepsJewelsAndANewDayStartsOver()
 	{
 		var h = Player("Quester");
 		Assert.Contains("content: \"If you complete a quest, you can get the 2 jewels.\"", h.Do("tap DailyQuest.OnClickQuest"));
@@ -28,6 +28,10 @@ public class SocialTests
 		Assert.Contains("label /UI Root/DailyQuest/content: \"Kill(0/50)\"", screen);
 		Assert.Contains("label /UI Root/jewelText: \"" + (before + 10) + "\"", screen);
 		Assert.Equal("1", h.Account().Get("DailyQuestStep"));
+		// Last logged in yesterday: the first start today begins today's quest.
+		h.Account().Set("LastLoginDate", ServerState.Format(Harness.Server.State.Now().AddDays(-1)));
+		h.Start();
+		Assert.Contains("label /UI Root/DailyQuest/content: \"Kill(0/10)\"", h.Connect());
 	}
 
 	[Fact]
@@ -161,6 +165,7 @@ public class SocialTests
 		Assert.Contains("label /UI Root/Popup/PopupUserInfo/userName: \"Me\"", screen);
 		Assert.Contains("label /UI Root/Popup/PopupUserInfo/battlePower: \"Team Battle Power: " + DataManager.Instance.userData.GetTotalBattlePower() + "\"", screen);
 		Assert.Contains("label /UI Root/Popup/PopupUserInfo/maxClear: \"Max Clear Stage: " + DataManager.Instance.userData.GetRealMaxClearStage() + "\"", screen);
+		Assert.Matches("PopupUserInfo/dropRate: \".*Rare\\([\\d.]+%\\).*Epic\\([\\d.]+%\\).*Legend\\([\\d.]+%\\)", screen);
 		Assert.Contains("label /UI Root/Popup/PopupUserInfo/Popup/Rank0/title: \"Season\"", screen);
 		Assert.Contains("shown /UI Root/Popup/PopupUserInfo/Popup/Rank0", screen);
 		Assert.Contains("label /UI Root/Popup/PopupUserInfo/grid/Item0/unitName: \"Duran\"", screen);

@@ -21,9 +21,9 @@ namespace GameServerStandIn
 		static readonly HashSet<string> NumericKeys = new HashSet<string> {
 			"DailyQuestStep", "DailyQuestCurCount", "CanRestart", "Gold", "Jewel", "Heart", "HonorPoint", "CurrentStage", "MaxClearStage",
 			"Reviewed", "PvP3Power", "PvP5Power", "PvP8Power", "PvPDataNo", "SlotDataNo", "CharDataNo", "ExpandInventoryRow", "ExpandRuneInventoryCol" };
-		// An empty value of these would break the client's decoders (or, for the bags, comes from a save before the bag is built).
+		// An empty value of these would break the client's decoders (an empty bag is stored as sent).
 		static readonly HashSet<string> NonEmptyKeys = new HashSet<string> {
-			"SlotData", "CharData", "PvP3Data", "PvP5Data", "PvP8Data", "HeartRegenDate", "LastPvPDate", "LastLoginDate", "GameInventoryData", "GameRuneInventoryData" };
+			"SlotData", "CharData", "PvP3Data", "PvP5Data", "PvP8Data", "HeartRegenDate", "LastPvPDate", "LastLoginDate" };
 
 		ServerConfig Config { get { return State.Config; } }
 
@@ -109,6 +109,11 @@ namespace GameServerStandIn
 				if (q["UserGID"].Length > 0) a.Set("UserGID", q["UserGID"]);
 				if (q.Has("UserPortrait")) a.Set("UserPortrait", q["UserPortrait"]);
 				if (q["Language"].Length > 0) a.Set("Language", q["Language"]);
+				// The first load on a later day of the server's clock starts that day's quest.
+				if (ServerState.Parse(a.Get("LastLoginDate")).Date < State.Now().Date) {
+					a.Set("DailyQuestStep", 0);
+					a.Set("DailyQuestCurCount", 0);
+				}
 				if (q["LastLoginDate"].Length > 0) a.Set("LastLoginDate", q["LastLoginDate"]);
 				a.NeedToReLogin = false;
 			}
@@ -154,8 +159,8 @@ namespace GameServerStandIn
 			a.Set("UserPortrait", q["UserPortrait"]);
 			a.Set("Language", q["Language"].Length > 0 ? q["Language"] : "English");
 			a.Set("CurrentStage", 1);
-			a.Set("MaxClearStage", 0);
-			a.Set("RealMaxClearStage", 0);
+			a.Set("MaxClearStage", 1);
+			a.Set("RealMaxClearStage", 1);
 			a.Set("Gold", q.Int("InitGold"));
 			a.Set("Heart", c.InitHeart);
 			a.Set("Jewel", q.Int("InitJewel"));
