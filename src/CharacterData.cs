@@ -289,7 +289,7 @@ public class CharacterData
             case UnitID.Fencer:
                 this.unitClass = UnitClass.Melee;
                 this.unitType = UnitType.Dealer;
-                this.unitName = Locale.Text("루신");
+                this.unitName = Locale.Text("Leucine");
                 this.unitClassName = Locale.Text("Warrior");
                 this.unitTypeName = Locale.Text("Dealer");
                 this.unitPortrait = "fencer";

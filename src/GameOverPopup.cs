@@ -117,8 +117,6 @@ public class GameOverPopup : MonoBehaviour
         this.enabeCounting = true;
         this.stage.text = string.Format(Locale.Text("Start again from the {0}th stage"), Singleton<DataManager>.Instance.userData.GetRestartStage());
 
-        this.UpdateAutoButton();
-
         // These subscriptions give focus back to this popup when a purchase or confirm popup
         // closes. Close removes them, so the two calls must stay paired.
         PurchasePopup2.closePopupEvent += this.OnClosePopupEvent;
@@ -127,6 +125,8 @@ public class GameOverPopup : MonoBehaviour
 
 		GameObject go = GameObject.Find("/UI Root/Popup/PopupGameOver/Popup");
         SingletonMono<UIManager>.Instance.PopupAnimation(go, PopupAnimationType.Open, 0);
+        // The buttons' coroutine runs once the popup is active.
+        this.UpdateAutoButton();
 
 		// The restart hint is shown only when auto restart is unavailable. Close dismisses it
 		// under the same condition.
@@ -223,6 +223,7 @@ public class GameOverPopup : MonoBehaviour
 
     private void UpdateAutoButton()
     {
+        StartCoroutine(coUpdateAutoButton());
     }
 
     /// <summary>

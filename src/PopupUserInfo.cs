@@ -153,6 +153,8 @@ public class PopupUserInfo : SingletonMono<PopupUserInfo>
 
 	private void SetUserData()
 	{
+		// A profile opened over another one replaces its rows.
+		ClearCharacterList();
 		maxClear.text = string.Format(Locale.Text("Max Clear Stage: {0}"), string.Format("{0:n0}", userData.GetRealMaxClearStage()));
 
 		dropRate.text = string.Format( Locale.Text("Drop Rate: [00FF00]Rare({0}%)[-] [FF00FF]Epic({1}%)[-] [FF0000]Legend({2}%)[-]"), 

@@ -196,8 +196,7 @@ public class StartManager : MonoBehaviour {
                     DataManager.server = 4;
                 }
             } else if(PlayerPrefs.GetInt("Server") == 5) {
-                // Server 5 is checked against the serverOn4 flag.
-                if(DataManager.serverOn4) {
+                if(DataManager.serverOn5) {
                     server1.value = false;
                     server2.value = false;
                     server3.value = false;

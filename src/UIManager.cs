@@ -474,8 +474,11 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 
 	public void ShowRewardPopup()
 	{
-		DataManager.Instance.userData.IsNeedToReward();
-		FinishedInitUI();
+		// The daily reward popup leads to the spin, whose Close finishes the init.
+		if (DataManager.Instance.userData.IsNeedToReward())
+			PopupAnimation(GameObject.Find("/UI Root/Popup/PopupReward/Popup"), PopupAnimationType.Open, 0f);
+		else
+			FinishedInitUI();
 	}
 
 	void InitUILabel()

@@ -276,7 +276,7 @@ public class UnitPopup : SingletonMono<UnitPopup>
 		else
 		{
 			if(selectCharacterButton == true ){
-				if( Singleton<DataManager>.Instance.GetCharacterData(selectIndex).allocatedUnit != null ){
+				if( Singleton<DataManager>.Instance.GetCharacterData(selectIndex) != null && Singleton<DataManager>.Instance.GetCharacterData(selectIndex).allocatedUnit != null ){
 					SingletonMono<UIManager>.Instance.SetSelectCharacterButton(selectIndex);
 					SingletonMono<UIManager>.Instance.ShowMenu(GameMenu.Stat);
 				}

@@ -157,11 +157,23 @@ public class BattleTests
 		Assert.Contains("hidden /UI Root/Popup/PopupGameOver", screen);
 		Assert.True(Units.allyUnits[0].IsAlive());
 
+		// The auto switches on the open popup: one at a time, shown on their buttons; with both off
+		// the count is hidden.
+		h.Do("wait 3");
+		Kill(Units.allyUnits[0]);
+		UntilShown(h, "PopupGameOver", 10);
+		GameOverPopup popup = Harness.Get<GameOverPopup>();
 		h.Do("tap GameOverPopup.OnClickAutoRevive");
 		Assert.Equal(1, PlayerPrefs.GetInt("AutoRevive"));
+		Assert.Equal(("skillAdisabled", "skillA"), (popup.autoRestart.normalSprite, popup.autoRevive.normalSprite));
 		h.Do("tap GameOverPopup.OnClickAutoRestart");
 		Assert.Equal(0, PlayerPrefs.GetInt("AutoRevive"));
 		Assert.Equal(1, PlayerPrefs.GetInt("AutoRestart"));
+		Assert.Equal(("skillA", "skillAdisabled"), (popup.autoRestart.normalSprite, popup.autoRevive.normalSprite));
+		Assert.True(popup.count.gameObject.activeSelf);
+		h.Do("tap GameOverPopup.OnClickAutoRestart");
+		Assert.Equal("skillAdisabled", popup.autoRestart.normalSprite);
+		Assert.False(popup.count.gameObject.activeSelf);
 	}
 
 	// Job 4: a fallen hero's slot revives it for one heart; without hearts the tooltip says so.

@@ -34,10 +34,14 @@ public class SocialTests
 		Assert.Contains("label /UI Root/DailyQuest/content: \"Kill(0/10)\"", h.Connect());
 	}
 
+	// A start on a later day than the last login offers the spin; a second start that day does not.
 	[Fact]
-	public void TheDailySpinGrantsTheJewelsTheWheelLandsOn()
+	public void TheDailySpinOpensOnANewDayAndGrantsTheJewelsTheWheelLandsOn()
 	{
 		var h = Player("Spinner");
+		UnityEngine.PlayerPrefs.SetString("LastLoginDate1", System.DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+		h.Start();
+		Assert.Contains("shown /UI Root/Popup/PopupReward", h.Connect());
 		Assert.Contains("shown /UI Root/Popup/PopupSpin", h.Do("tap UIManager.OnClickReward"));
 		Assert.Equal("/UI Root/Popup/PopupSpin/btnReward (inactive)", h.Show("SpinGame.btnReward"));
 		h.Do("tap SpinGame.DoSpin");
@@ -48,6 +52,9 @@ public class SocialTests
 		string screen = h.Do("tap SpinGame.GetReward");
 		Assert.Contains("hidden /UI Root/Popup/PopupSpin", screen);
 		Assert.Contains("label /UI Root/jewelText: \"" + (before + won) + "\"", screen);
+		Assert.False(Harness.Get<GameManager>().isPauseBattle);
+		h.Start();
+		Assert.DoesNotContain("PopupReward", h.Connect());
 	}
 
 	[Fact]
@@ -115,6 +122,9 @@ public class SocialTests
 			Assert.Contains("label /UI Root/Popup/PopupMessageBox/grid/Item0/userName: \"Bob\"", screen);
 			Assert.Contains("label /UI Root/Popup/PopupMessageBox/grid/Item0/title: \"Hello Alic..\"", screen);
 			Assert.Contains("content: \"Hello Alice, how are you?\"", alice.Do("tap MessageBoxItem.OnClickRead"));
+			// The sender's profile over her own replaces its hero rows.
+			Assert.Contains("PopupUserInfo/userName: \"Bob\"", alice.Do("tap PopupMessageRead.OnClickUserInfo"));
+			Assert.Equal(DataManager.Instance.userData.characterDataList.Count, Harness.Get<PopupUserInfo>().grid.transform.childCount);
 			alice.Do("tap PopupMessageRead.OnClickReply");
 			alice.Do("set PopupMessageSend.inputContent Fine, thanks");
 			alice.Do("tap PopupMessageSend.OnClickSend");

@@ -86,10 +86,11 @@ public class StartFailureTests
 	}
 
 	[Fact]
-	public void AWorldMarkedOffLeavesConnectDisabled()
+	public void AWorldMarkedOffLeavesConnectDisabledAndASavedWorldFiveIsPreselected()
 	{
 		var server = new GameServer(0);
 		server.State.Config.ServerOn[2] = false;
+		server.State.Config.ServerOn[3] = false;
 		server.Start();
 		try
 		{
@@ -99,6 +100,10 @@ public class StartFailureTests
 			h.Do("tap StartManager.OnValueChange");
 			Assert.Equal(3, DataManager.server);
 			Assert.Equal("disabled", h.Show("StartManager.connect"));
+			// A saved world 5 is preselected while world 5 is on (world 4 is off here).
+			UnityEngine.PlayerPrefs.SetInt("Server", 5);
+			h.Start();
+			Assert.Equal(5, DataManager.server);
 		}
 		finally { server.Stop(); }
 	}
