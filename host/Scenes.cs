@@ -99,6 +99,7 @@ namespace Host
 			{
 				toggles[i].group = 1;
 				toggles[i].enabled = false;   // SetEnables switches on the servers that are up
+				toggles[i].onChange.Add(new EventDelegate(sm, "OnValueChange"));
 				UILabel label = Add<UILabel>("/UI Root/server" + (i + 1) + "/Label");
 				label.text = "Server " + (i + 1);
 				if (i < 4)
@@ -196,7 +197,15 @@ namespace Host
 			UnitPopup up = GameObject.Find("/UI Root/Popup/PopupUnit").GetComponent<UnitPopup>();
 			Set(up, "popup", GameObject.Find("/UI Root/Popup/PopupUnit/Popup"));
 			up.slotItems = Many<UnitSlotItem>("/UI Root/Popup/PopupUnit/Popup/Slot{0}", Global.MAX_CHARACTER_SLOT);
-			for (int i = 0; i < up.slotItems.Length; i++) up.slotItems[i].index = i;
+			// Each slot is a 100-pixel box under the long touch's ray, in a row at y 100, x 220 + 120 n (screen pixels;
+			// a world unit is 360 pixels from the centre).
+			for (int i = 0; i < up.slotItems.Length; i++)
+			{
+				up.slotItems[i].index = i;
+				up.slotItems[i].transform.localPosition = new Vector3((i * 120 - 420) / 360f, -260 / 360f, 0f);
+				up.slotItems[i].gameObject.AddComponent<BoxCollider>().size = new Vector3(100 / 360f, 100 / 360f, 1f);
+				up.slotItems[i].gameObject.AddComponent<UIDragScrollView>();
+			}
 			// The profile: its two scroll panels (heroes, runes) and the four ranks (Season, 8vs8, 5vs5, 3vs3), each a panel with its labels and badge.
 			PopupUserInfo ui = GameObject.Find("/UI Root/Popup/PopupUserInfo").GetComponent<PopupUserInfo>();
 			ui.childPanel = new[] { Add<UIPanel>("/UI Root/Popup/PopupUserInfo/Popup/Heroes"), Add<UIPanel>("/UI Root/Popup/PopupUserInfo/Popup/Runes") };

@@ -61,8 +61,7 @@ public class Harness
 	// Picks the world, connects and runs until the game scene has settled.
 	public string Connect(int world = 1)
 	{
-		return Do("set StartManager.server" + world + ".value true") + Do("tap StartManager.OnValueChange")
-			+ Do("tap StartManager.OnClickConnect") + Do("wait 10");
+		return Do("set StartManager.server" + world + ".value true") + Do("tap StartManager.OnClickConnect") + Do("wait 10");
 	}
 
 	// Connects to world 1 and gives the nickname a first run asks for.

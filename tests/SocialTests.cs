@@ -151,6 +151,7 @@ public class SocialTests
 			var bob = Player("Bob", UnityEngine.SystemLanguage.English, server.Url);
 			server.State.GetAccount(1, bob.Settings.DeviceId).Ratings["PVP3"] = 1010;
 			string screen = bob.Do("tap UIManager.OnClickRanking");
+			Assert.Contains("label /UI Root/Popup/PopupRanking/selectRankingValue: \"Current Season Ladder Ranking\"", screen);
 			Assert.Contains("grid/Item0/userName: \"Alice\"", screen);
 			Assert.Contains("grid/Item1/userName: \"Bob\"", screen);
 			Assert.DoesNotContain("Alice", bob.Do("tap PopupRanking.OnClickLocal"));

@@ -8,9 +8,8 @@ public class StartFlowTests
 	{
 		var h = new Harness();
 		Assert.Equal("True", h.Show("StartManager.server1.enabled"));
-		Assert.Equal("disabled", h.Show("StartManager.connect"));
-		h.Do("set StartManager.server1.value true");
-		h.Do("tap StartManager.OnValueChange");
+		// World 1 is chosen when none is saved, so Connect is ready at once.
+		Assert.Equal("True", h.Show("StartManager.server1.value"));
 		Assert.Equal("enabled", h.Show("StartManager.connect"));
 		string screen = h.Do("tap StartManager.OnClickConnect") + h.Do("wait 10");
 		Account a = h.Account();
@@ -32,7 +31,9 @@ public class StartFlowTests
 		Assert.Equal("enabled", h.Show("PopupSetName.button"));
 		Assert.Contains("hidden /UI Root/Popup/PopupSetName", h.Do("tap PopupSetName.OnClick"));
 		Assert.Equal("Tester", h.Account().Get("UserName"));
+		// The saved world is chosen again, so Connect is ready at once.
 		h.Start();
+		Assert.Equal("enabled", h.Show("StartManager.connect"));
 		Assert.DoesNotContain("PopupSetName", h.Connect());
 		Assert.Equal("Tester", DataManager.Instance.userData.userName);
 	}
@@ -86,7 +87,7 @@ public class StartFailureTests
 	}
 
 	[Fact]
-	public void AWorldMarkedOffLeavesConnectDisabledAndASavedWorldFiveIsPreselected()
+	public void ASavedWorldMarkedOffIsNotChosenAndASavedWorldFiveIs()
 	{
 		var server = new GameServer(0);
 		server.State.Config.ServerOn[2] = false;
@@ -96,9 +97,10 @@ public class StartFailureTests
 		{
 			var h = new Harness(server.Url);
 			Assert.Equal("False", h.Show("StartManager.server3.enabled"));
-			h.Do("set StartManager.server3.value true");
-			h.Do("tap StartManager.OnValueChange");
-			Assert.Equal(3, DataManager.server);
+			// A saved world that is off is not chosen again: Connect waits for a pick.
+			UnityEngine.PlayerPrefs.SetInt("Server", 3);
+			h.Start();
+			Assert.Equal("False", h.Show("StartManager.server3.value"));
 			Assert.Equal("disabled", h.Show("StartManager.connect"));
 			// A saved world 5 is preselected while world 5 is on (world 4 is off here).
 			UnityEngine.PlayerPrefs.SetInt("Server", 5);

@@ -8,11 +8,12 @@ public class StoreTests
 {
 	const string Store = "/UI Root/MainMenu/Store/";
 
-	// A named player on the Store tab.
+	// A named player on the Store tab a second later (the free boost and the buff labels are checked every 60 frames).
 	static Harness Play()
 	{
 		var h = new Harness().Named("Tester");
 		h.Do("tap UIManager.OnClickMenuButton /UI Root/MainMenu/Buttons/Store");
+		h.Do("wait 1");
 		return h;
 	}
 

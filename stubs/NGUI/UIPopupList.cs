@@ -9,7 +9,7 @@ public class UIPopupList : MonoBehaviour
 	public List<string> items = new List<string>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	string mValue;
+	string mValue = string.Empty;
 
 	public string value
 	{
