@@ -748,7 +748,7 @@ public class ItemInfo
 				return true;
 			}
 		} else {
-			if (count + addCount >= maxUpgradeLevel) {
+			if (level + addCount >= maxUpgradeLevel) {
 				return true;
 			}
 		}

@@ -110,12 +110,16 @@ public class ItemTooltip : SingletonMono<ItemTooltip>
                 {
                     contentWidth = length;
                 }
-                // Text after the last "\r\n" is never measured, so a longer last line does not
-                // widen the frame.
                 str = str.Substring(idx + 2, str.Length - (idx + 2));
             }
             else
             {
+                // The text after the last "\r\n" is the last line.
+                var length = Util.GetTextLength(str);
+                if(length > contentWidth)
+                {
+                    contentWidth = length;
+                }
                 break;
             }
         }

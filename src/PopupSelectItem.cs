@@ -12,6 +12,7 @@ public class PopupSelectItem : SingletonMono<PopupSelectItem> {
 	bool isShow;
 	
 	List<SynthesisItem> itemList = new List<SynthesisItem>();
+	IEnumerator ieSetItems;
 	
 	ItemInfo selectedItem;
 	
@@ -48,12 +49,15 @@ public class PopupSelectItem : SingletonMono<PopupSelectItem> {
 	
 	public void SetItems(List<ItemInfo> itemList) {
 		
-		// Old entries are destroyed and the list cleared before the coroutine refills both, so
-		// stale entries never remain.
+		// An unfinished earlier fill is stopped and old entries are destroyed and the list cleared
+		// before the coroutine refills both, so stale entries never remain.
+		if (ieSetItems != null)
+			StopCoroutine(ieSetItems);
 		Util.DestroyChild(grid.transform, false);
 		this.itemList.Clear();
 		
-		StartCoroutine(coSetItems(itemList));
+		ieSetItems = coSetItems(itemList);
+		StartCoroutine(ieSetItems);
 	}
 	
 	IEnumerator coSetItems(List<ItemInfo> itemList) {

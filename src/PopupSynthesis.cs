@@ -246,7 +246,8 @@ public class PopupSynthesis : SingletonMono<PopupSynthesis>, iConnectResult {
 		
 		if (stoneAmount == 0)
 			subButton.isEnabled = false;
-		subButton.isEnabled = true;
+		else
+			subButton.isEnabled = true;
 		
 		SetPercentage();
 		UpdateStoneAmount();
@@ -426,10 +427,10 @@ public class PopupSynthesis : SingletonMono<PopupSynthesis>, iConnectResult {
 	
 	public void ExecuteSynthesis() {
 		if (HasEnoughItem()) {
-			// Range(0, 100) gives 0..99 and the check is >=, so a 90 percent chance succeeds on 91
+			// Range(0, 100) gives 0..99 and the check is >, so a 90 percent chance succeeds on 90
 			// of the 100 values.
 			int random = UnityEngine.Random.Range(0, 100);
-			if (currentPercentage >= random) {
+			if (currentPercentage > random) {
 				
 				synthesisSuccess = true;
 				

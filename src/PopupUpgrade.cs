@@ -306,11 +306,11 @@ public class PopupUpgrade : SingletonMono<PopupUpgrade>
 	{
 		if ( HasEnoughItem() ) 
 		{
-			// Random.Range with ints excludes the upper bound, so the roll is 0 to 99 and the >=
-			// test succeeds for a 70% chance on rolls 0 to 70.
+			// Random.Range with ints excludes the upper bound, so the roll is 0 to 99 and the >
+			// test succeeds for a 70% chance on rolls 0 to 69.
 			int tempPercentage = Random.Range(0, 100);
 
-			if( currentPercentage >= tempPercentage )
+			if( currentPercentage > tempPercentage )
 			{
 				upgradeSuccess = true;
 				SingletonMono<Inventory>.Instance.SetItemUpgrade();
@@ -463,6 +463,6 @@ public class PopupUpgrade : SingletonMono<PopupUpgrade>
 	public bool IsOpen()
 	{
 		GameObject popup = GameObject.Find("/UI Root/Popup/PopupUpgrade");
-		return popup.activeSelf;
+		return popup != null && popup.activeSelf;
 	}
 }

@@ -30,8 +30,11 @@ public class InventoryTests
 	[Fact]
 	public void GearIsWornAndTakenOffRunesMountedAndUnmountedAndHeroesSwitched()
 	{
-		var h = Bag("1,1,59,1,2000,1,", "2001,1,");
+		var h = Bag("1,1,59,1,2000,1,27,5,", "2001,1,");
 		string stats = h.Show("InventoryCharacter.infoValue");
+		// The tooltip frame is 7 a text unit wide: the last line "Vitility: +12.0%" (21) is the longest.
+		h.Do("tap InventoryItemSlot#3.OnClickItem");
+		Assert.Equal(147, ItemTooltip.Instance.frame.width);
 		string screen = h.Do("tap InventoryItemSlot#0.OnClickItem");
 		Assert.Contains("label /UI Root/ItemTooltip/title: \"Light Shoes(1 lv)\"", screen);
 		Assert.Contains("(inactive)", h.Show("CharInventoryItem#0.suitable"));
