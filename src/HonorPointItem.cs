@@ -17,6 +17,10 @@ public class HonorPointItem : MonoBehaviour
 
     private void Update()
     {
+        // Left as OnClickBuy set it while the confirm popup is open.
+        if (SingletonMono<UIManager>.Instance.confirmPopup.activeSelf)
+            return;
+
         if (this.needHonor > Singleton<DataManager>.Instance.GetAsset(AssetType.HonorPoint))
             this.button.isEnabled = false;
         else
@@ -74,7 +78,7 @@ public class HonorPointItem : MonoBehaviour
                     }
                     else
                     {
-                        SingletonMono<Inventory>.Instance.AddItem(this.item);
+                        SingletonMono<Inventory>.Instance.AddItem(Singleton<ItemData>.Instance.GetItem(this.item.itemID));
                     }
 
                     Singleton<DataManager>.Instance.userData.ForceSaveToServer();

@@ -403,7 +403,7 @@ public class Locale  {
 		dict.Add("11th-20th", new string[]{"11위-20위", "11位-20位", ""});
 		dict.Add("21th-30th", new string[]{"21위-30위","21位-30位", ""});
 		dict.Add("1st-5th", new string[]{"1위-5위", "1位-5位", ""});
-		dict.Add("6th-20th", new string[]{"6위-20위","61位-20位", ""});
+		dict.Add("6th-20th", new string[]{"6위-20위","6位-20位", ""});
 		dict.Add("21th-50th", new string[]{"21위-50위","21位-50位", ""});
 		dict.Add("51th-100th", new string[]{"51위-100위","51位-100位", ""});
 		dict.Add("51th-200th", new string[]{"51위-200위","51位-200位", ""});
@@ -460,7 +460,7 @@ public class Locale  {
 
 		// The bracketed hex codes and "[-]" are inline color markup for the UI text renderer. They
 		// must stay paired around each label in every language.
-		dict.Add("Drop Rate: [00FF00]Rare({0}%)[-] [FF00FF]Epic({1}%)[-] [FF0000]Legend({2}%)[-]", new string[]{"드랍율: [00FF00]레어({0}%)[-] [FF00FF]에픽({1}%)[-] [FF0000]전설({2}%)[-]","ドロップ率: [00FF00]レア({0}%)[-] [FF00FF]伝説({1}%)[-] [FF0000]エピック({2}%)[-]", ""});
+		dict.Add("Drop Rate: [00FF00]Rare({0}%)[-] [FF00FF]Epic({1}%)[-] [FF0000]Legend({2}%)[-]", new string[]{"드랍율: [00FF00]레어({0}%)[-] [FF00FF]에픽({1}%)[-] [FF0000]전설({2}%)[-]","ドロップ率: [00FF00]レア({0}%)[-] [FF00FF]エピック({1}%)[-] [FF0000]伝説({2}%)[-]", ""});
 		dict.Add("Greatsword of Chaos", new string[]{"혼돈의 대검","カオスのグレートソード", ""});
 		dict.Add("Artifact", new string[]{"유물","遺物", ""});
 		dict.Add("Longbow of Ancient", new string[]{"고대의 장궁", "古代のロングボウ", ""});
@@ -518,9 +518,7 @@ public class Locale  {
 		dict.Add("Latest Version", new string[]{"최신 버전","最新バージョン", ""});
 		dict.Add("Need to update", new string[]{"업데이트 필요","アップデートが必要", ""});
 		dict.Add("Current Version", new string[]{"현재 버전","現在のバージョン", ""});
-		// This array has three elements. Text reads only index 0 and index 1, so the Japanese
-		// screen shows the second element, not the third.
-		dict.Add("How to update", new string[]{"업데이트 방법","Update","アップデート方法"});
+		dict.Add("How to update", new string[]{"업데이트 방법","アップデート方法", ""});
 		dict.Add("Please run the Google Play -> My app/game list -> EveryoneRPG app update.\r\n\r\n*EveryoneRPG app information page is a problem that does not change update button.", new string[]{"구글 플레이 -> 내 앱/게임 목록 -> 모두의알피지 게임 업데이트를 실행해주세요.\r\n\r\n* 모두의알피지 앱 정보 페이지에서는 업데이트가 있어도 업데이트 버튼으로 바뀌지 않는 문제가 있습니다.", "Googleプレイストア -> マイアプリ/ゲームリスト -> EveryoneRPGの更新を実行してください.\r\n\r\n* EveryoneRPG情報ページでは、更新があっても更新ボタンで変わらない問題があります.", ""});
 		dict.Add("You have to move the rune on your inventory first.", new string[]{"룬을 인벤토리에 넣고 시도해주세요.","ルーンをインベントリに入れた後、試してください.", ""});
 

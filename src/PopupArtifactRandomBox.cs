@@ -18,6 +18,7 @@ public class PopupArtifactRandomBox : SingletonMono<PopupArtifactRandomBox> {
 		Util.DestroyChild(grid.transform);
 		var popup = GameObject.Find("/UI Root/Popup/PopupArtifactRandomBox/Popup");
 		SingletonMono<UIManager>.Instance.PopupAnimation(popup, PopupAnimationType.Open);
+		StopAllCoroutines();
 		StartCoroutine(coLoadItem());
 	}
 	

@@ -120,12 +120,13 @@ public class PopupContact : SingletonMono<PopupContact>
     
     public void Send() 
     {
-		SingletonMono<WWWManager>.Instance.SendContact(kind.text, email.text, content.text);
+		// A field still showing the prompt holds no e-mail, so none is sent or saved.
+		string mail = email.text == Locale.Text("Please input your email address.") ? string.Empty : email.text;
+		SingletonMono<WWWManager>.Instance.SendContact(kind.text, mail, content.text);
 		
 		Debug.Log("kind.text:" + kind.text + ",email.text:" + email.text + ",content.text:" + content.text);
 		
-		// The e-mail is saved even if it is still the prompt text.
-		PlayerPrefs.SetString("EMail", email.text);
+		PlayerPrefs.SetString("EMail", mail);
 
 		// This handler removes itself when the confirm popup answers, so each send subscribes only
 		// once.

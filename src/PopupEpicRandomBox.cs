@@ -18,6 +18,7 @@ public class PopupEpicRandomBox : SingletonMono<PopupEpicRandomBox>
 
         GameObject go = GameObject.Find("/UI Root/Popup/PopupEpicRandomBox/Popup");
         UIManager.Instance.PopupAnimation(go, PopupAnimationType.Open, 0f);
+        StopAllCoroutines();
         StartCoroutine(coLoadItem());
     }
 

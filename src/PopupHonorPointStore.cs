@@ -50,8 +50,7 @@ public class PopupHonorPointStore : SingletonMono<PopupHonorPointStore>
     {
         UIManager.Instance.SetUICameraEventMask(LayerType.Popup);
         Util.SetLayer(GameObject.Find("UI Root").transform, LayerType.UI);
-        // This layer path is the gift box popup's path, not the honor store's.
-        Util.SetLayer(GameObject.Find("/UI Root/Popup/PopupGiftBox/Popup").transform, LayerType.Popup);
+        Util.SetLayer(GameObject.Find("/UI Root/Popup/PopupHonorStore/Popup").transform, LayerType.Popup);
         GameManager.Instance.SetPausePlayBattle(true);
     }
 

@@ -19,6 +19,7 @@ public class PopupLegendRandomBox : SingletonMono<PopupLegendRandomBox>
 
         GameObject go = GameObject.Find("/UI Root/Popup/PopupLegendRandomBox/Popup");
         UIManager.Instance.PopupAnimation(go, PopupAnimationType.Open, 0f);
+        StopAllCoroutines();
         StartCoroutine(coLoadItem());
     }
 

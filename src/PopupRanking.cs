@@ -39,6 +39,8 @@ public class PopupRanking : SingletonMono<PopupRanking>
     bool isShow;
     bool clickedSelectBox;
     bool loadingRanking;
+    string loadingValue;
+    bool loadingLocal;
     
 
 
@@ -76,9 +78,9 @@ public class PopupRanking : SingletonMono<PopupRanking>
 
         if (DataManager.language == SystemLanguage.Japanese)
         {
-            // Labels 0 through 7 are resized to fit so that longer Japanese entries are not cut
-            // off. Eight is the longest menu Show can build.
-            for (int i = 0; i < 8; i++)
+            // Labels 0 through 8 are resized to fit so that longer Japanese entries are not cut
+            // off. Nine is the longest menu Show can build.
+            for (int i = 0; i < 9; i++)
             {
                 var go2 = GameObject.Find("/UI Root/Popup/PopupRanking/Popup/Content/Drop-down List/" + i.ToString());
                 if (go2 != null)
@@ -184,6 +186,9 @@ public class PopupRanking : SingletonMono<PopupRanking>
 
     void SetFocus()
     {
+        if (!isShow)
+            return;
+
         UIManager.Instance.SetUICameraEventMask(LayerType.Popup);
 
         Util.SetLayer(GameObject.Find("UI Root").transform, LayerType.UI);
@@ -214,11 +219,14 @@ public class PopupRanking : SingletonMono<PopupRanking>
     void ShowRanking()
     {
         // Only one request runs at a time. LoadRankingListEvent clears the flag, so a reply that
-        // never arrives blocks every later refresh.
+        // never arrives blocks every later refresh. A change made meanwhile is requested when the
+        // reply arrives.
         if (loadingRanking)
             return;
 
         loadingRanking = true;
+        loadingValue = popupRanking.value;
+        loadingLocal = localToggle.value;
         Util.StartLoadingIndicator();
         Util.DestroyChild(grid.transform);
 
@@ -382,6 +390,15 @@ public class PopupRanking : SingletonMono<PopupRanking>
 
     public void LoadRankingListEvent(List<UserRankingData> list)
     {
+        // The selection changed after the request, so this list is dropped and the new one asked
+        // for.
+        if (popupRanking.value != loadingValue || localToggle.value != loadingLocal)
+        {
+            loadingRanking = false;
+            ShowRanking();
+            return;
+        }
+
         var items = new List<RankingItem>();
 
         for (int i = 0; i < list.Count; i++)
@@ -394,8 +411,7 @@ public class PopupRanking : SingletonMono<PopupRanking>
             go.layer = 8;
 
             var item = go.GetComponent<RankingItem>();
-            // Each row gets the current type and scope. A change of selection before the reply
-            // arrives tags the rows with the new type.
+            // Each row gets the type and scope the list was requested for.
             item.SetData(list[i], GetPvPType(), globalToggle.value);
 
             items.Add(item);

@@ -104,6 +104,7 @@ public class PopupUserInfo : SingletonMono<PopupUserInfo>
 	public void Close()
 	{
 		isShow = false;
+		StopAllCoroutines();
 		GameObject popup = GameObject.Find("/UI Root/Popup/PopupUserInfo/Popup");
 		SingletonMono<UIManager>.Instance.PopupAnimation(popup, PopupAnimationType.Close);
 

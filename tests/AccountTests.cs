@@ -91,8 +91,14 @@ public class AccountTests
 	public void ContactSendsTheMailAndTextAndKeepsTheMail()
 	{
 		var h = Named("Tester");
+		// The older form sent with its e-mail prompt untouched: no e-mail is sent, saved or prefilled.
+		h.Do("tap PopupContact.Show");
+		h.Do("tap PopupContact.Send");
+		h.Do("tap ConfirmPopup.OnClickOK");
+		Assert.Equal("", Harness.Server.State.GetWorld(1).Logs.FindLast(l => l.Mode == "SendContact").Fields["EMail"]);
 		h.Do("tap MenuPopup.ShowPopup");
 		Assert.Contains("shown /UI Root/Popup/PopupContact2", h.Do("tap MenuPopup.OnClickContact"));
+		Assert.Equal("", h.Show("PopupContact2.inputEMail"));
 		h.Do("set PopupContact2.inputEMail me@mail.test");
 		Assert.Contains("\"Input the content please.\"", h.Do("tap PopupContact2.OnClickSend"));
 		h.Do("set PopupContact2.inputContent Hello");

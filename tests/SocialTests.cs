@@ -164,6 +164,17 @@ public class SocialTests
 			PopupUserInfo info = Harness.Get<PopupUserInfo>();
 			Assert.Equal(2000, (int)info.runeGrid.GetComponentsInChildren<RuneItemSlot>(true)[0].GetItem().itemID);
 			Assert.Contains("label /UI Root/Popup/PopupUserInfo/Popup/Rank3/ranking: \"2\"", screen);
+			// A change made while a list is loading is loaded once that reply is in.
+			bob.Commands.Set("PopupRanking.popupRanking", "Current Season Ladder Ranking");
+			bob.Do("tap PopupRanking.OnClickLocal");
+			Assert.Equal(new[] { "Bob" }, Harness.Get<PopupRanking>().grid.GetComponentsInChildren<RankingItem>(true).Select(r => r.userData.userName));
+			// Closed within half a second, the ranking leaves the profile under it in focus.
+			bob.Do("tap PopupRanking.Close");
+			bob.Commands.Tap("PopupRanking.Show", null);
+			bob.Commands.Tap("PopupRanking.Close", null);
+			bob.Do("wait 0.4");
+			for (int i = 0; i < 30; i++, bob.Do("wait 0.03"))
+				Assert.Equal((int)LayerType.Popup, UnityEngine.GameObject.Find("/UI Root/Popup/PopupUserInfo/Popup").layer);
 		}
 		finally { server.Stop(); }
 	}
@@ -182,6 +193,7 @@ public class SocialTests
 		Assert.Contains("label /UI Root/Popup/PopupUserInfo/grid/Item0/unitName: \"Duran\"", screen);
 		Assert.Contains("shown /UI Root/Popup/PopupUserCharacter", h.Do("tap UserCharacterItem.OnClick"));
 		Assert.Same(DataManager.Instance.userData.characterDataList[0], Harness.Get<PopupUserCharacter>().inventoryCharacter.GetCharacterData());
+		Assert.Contains("[FF00FF]エピック(", Player("Jp", UnityEngine.SystemLanguage.Japanese).Do("tap UIManager.OnClickMyInfo"));
 	}
 
 	[Fact]

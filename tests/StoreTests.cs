@@ -144,12 +144,30 @@ public class StoreTests
 		Assert.Equal("disabled", h.Show("HonorPointItem.button"));
 		DataManager.Instance.IncreaseAsset(AssetType.HonorPoint, 1000, AssetGainReason.Purchase);
 		h.Do("tap HonorPointItem.OnClickBuy");
+		Assert.Equal("disabled", h.Show("HonorPointItem.button"));   // stays off while the confirm is open
 		string screen = h.Do("tap ConfirmPopup.OnClickOK");
 		long left = 1000 - ItemData.Instance.GetItem(ItemID.Gem).GetNeedHonorPoint();
 		Assert.Contains("label /UI Root/GameTooltip/content: \"You got the item.\"", screen);
 		Assert.Equal(99, Inventory.Instance.GetItemCount(ItemID.Gem));
 		Assert.Equal(left, DataManager.Instance.GetAsset(AssetType.HonorPoint));
 		Assert.Equal(left.ToString(), h.Account().Get("HonorPoint"));
+		// Light Shoes bought and enchanted to level 2 leave the next pair bought at level 1.
+		h = InventoryTests.Bag("1001,99,1003,99,1004,99,", "", "HonorPoint", "100");
+		h.Do("tap UIManager.OnClickHonorStoreOpen");
+		h.Do("tap HonorPointItem#1.OnClickBuy");
+		h.Do("tap ConfirmPopup.OnClickOK");
+		h.Do("tap PopupHonorPointStore.Close");
+		h.Do("tap InventoryItemSlot#3.OnClickItem");
+		h.Do("tap Inventory.OnclickUpgrade");
+		h.Do("tap PopupSelectUpgrade.OnClickEnchant");
+		h.Do("tap PopupUpgrade.OnClickMax");
+		h.Do("tap PopupUpgrade.OnClickUpgrade");
+		h.Do("wait 6");
+		h.Do("tap PopupDoUpgrade.OnClickClose");
+		h.Do("tap UIManager.OnClickHonorStoreOpen");
+		h.Do("tap HonorPointItem#1.OnClickBuy");
+		h.Do("tap ConfirmPopup.OnClickOK");
+		Assert.EndsWith(",4,2,4,1,", h.Account().Get("GameInventoryData"));
 	}
 
 	[Fact]

@@ -27,6 +27,8 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
 
+		public void StopAllCoroutines() { Coroutines.StopAll(this); }
+
 		// Calls the parameterless method (of any access) by name after time game seconds, as long
 		// as this component is not destroyed.
 		public void Invoke(string methodName, float time) { Coroutines.AddInvoke(this, methodName, time); }
