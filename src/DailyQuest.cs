@@ -142,11 +142,11 @@ public class DailyQuest : SingletonMono<DailyQuest>, iConnectResult
 
     public void DoReward()
     {
-        // The step advances before GetRewardCount runs, so the reward is based on the maxCount
-        // that SetNextStep has just set.
+        // The reward is taken from the goal just completed, before SetNextStep raises it.
+        int rewardCount = this.GetRewardCount();
         this.SetNextStep();
         Singleton<DataManager>.Instance.userData.dailyQuestCurCount = 0;
-        Singleton<DataManager>.Instance.IncreaseAsset(AssetType.Jewel, this.GetRewardCount(), AssetGainReason.DailyQuest);
+        Singleton<DataManager>.Instance.IncreaseAsset(AssetType.Jewel, rewardCount, AssetGainReason.DailyQuest);
         Singleton<DataManager>.Instance.userData.ForceSaveToServer();
     }
 

@@ -743,7 +743,7 @@ public class DataManager : Singleton<DataManager>
 	public static long GetStatValue(StatType ut, CharacterData data, bool excludeBonus = true)
 	{
         long baseValue = GetLevelValue(ut, data.UpgradeLevel[(int)ut] + 1);
-		baseValue += Util.ToLong (baseValue * DataManager.Instance.GetUserData().GetRuneBonus(ut));
+		baseValue += Util.ToLong (baseValue * GetRuneOwner(data).GetRuneBonus(ut));
         int statBonus = data.GetStatBonus();
 
 		// For mages, attack is based on the SpellPower upgrade level but uses the Attack rune
@@ -751,7 +751,7 @@ public class DataManager : Singleton<DataManager>
 		if (data.unitClass == UnitClass.Mage && ut == StatType.Attack)
 		{
 			baseValue = GetLevelValue(StatType.SpellPower, data.UpgradeLevel[(int)StatType.SpellPower] + 1);
-			baseValue += Util.ToLong (baseValue * DataManager.Instance.GetUserData().GetRuneBonus(StatType.Attack));
+			baseValue += Util.ToLong (baseValue * GetRuneOwner(data).GetRuneBonus(StatType.Attack));
 		}
 
 		float itemIncrease = 0f;
@@ -794,6 +794,24 @@ public class DataManager : Singleton<DataManager>
             finalValue += statBonus;
 
 		return finalValue;
+	}
+
+	/// <summary>
+	/// The user whose runes count for a hero: the opponent's for the opponent's heroes, the player's
+	/// for the player's own, and otherwise the one GetUserData gives (the profile on show).
+	/// </summary>
+	static UserData GetRuneOwner(CharacterData data)
+	{
+		DataManager dm = Singleton<DataManager>.Instance;
+		if (dm.opponentUserData != null && dm.opponentUserData.characterDataList.Contains(data))
+		{
+			return dm.opponentUserData;
+		}
+		if (dm.userData.characterDataList.Contains(data))
+		{
+			return dm.userData;
+		}
+		return dm.GetUserData();
 	}
 
 	public static float GetStatValueFloat(StatType ut, CharacterData data)
@@ -844,12 +862,12 @@ public class DataManager : Singleton<DataManager>
 			baseValue = Mathf.Abs(maxValue - maxValue * baseValue * 0.01f);
 			baseValue = Mathf.Clamp(baseValue - maxValue * itemIncrease * 0.01f, 0f, 5f);
 
-			float runeBonus = maxValue * Singleton<DataManager>.Instance.GetUserData().GetRuneBonus(StatType.Haste);
+			float runeBonus = maxValue * GetRuneOwner(data).GetRuneBonus(StatType.Haste);
 			baseValue = Mathf.Clamp(baseValue - runeBonus, 0, 5f);
 		}
 		else if (ut == StatType.Cooltime || ut == StatType.Critical || ut == StatType.Evade || ut == StatType.Resist || ut == StatType.Hit || ut == StatType.Tough)
 		{
-			baseValue = baseValue + itemIncrease + Singleton<DataManager>.Instance.GetUserData().GetRuneBonus(ut) * 100f;
+			baseValue = baseValue + itemIncrease + GetRuneOwner(data).GetRuneBonus(ut) * 100f;
 		}
 
 		if (ut == StatType.Cooltime || ut == StatType.Critical || ut == StatType.Evade || ut == StatType.Resist || ut == StatType.Hit || ut == StatType.Tough)

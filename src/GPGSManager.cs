@@ -119,13 +119,14 @@ public class GPGSManager : SingletonMono<GPGSManager> {
 			Social.ReportScore ((long)score, sBoard, delegate(bool success) {});
 		} else {
 			// Zero means the counter is not seeded. If the player appears in the loaded scores, it
-			// is set to score + 1; otherwise zero is reported.
+			// is set to the player's loaded score + 1; otherwise to the passed score.
 			if (myScores [(int)bt] == 0) {
 				Social.LoadScores (sBoard,
 					(IScore[] scores) => {
+						myScores[(int)bt] = score;
 						for (int i = 0; i < scores.Length; ++i) {
 							if (scores [i].userID == Social.localUser.id) {
-								myScores[(int)bt] = score + 1;
+								myScores[(int)bt] = scores [i].value + 1;
 								break;
 							}
 						}

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using UnityEngine.Purchasing;
 
@@ -73,11 +74,14 @@ public class WWWManager : SingletonMono<WWWManager> {
             if (getServerInfoEventHandler != null) {
                 getServerInfoEventHandler.Invoke(false, SystemPopupType.ConnectError, string.Empty);
             }
+            result.CheckResult(false);
         } else {
             JsonData json = JsonMapper.ToObject(www.text);
             if(json.Count > 0) {
                 bool checkConnect = int.Parse(ToData(json["CheckConnect"].ToString())) == 1 ? true : false;
                 result.CheckResult(checkConnect);
+            } else {
+                result.CheckResult(false);
             }
         }
     }
@@ -210,20 +214,22 @@ public class WWWManager : SingletonMono<WWWManager> {
         yield return www;
         if(www.error != null) {
             Debug.Log("error");
+            Util.ShowPopup(SystemPopupType.ConnectError);
         } else {
             JsonData json = JsonMapper.ToObject(www.text);
             if(json.Count > 0) {
-                DataManager.itemDropChance          = float.Parse(ToData(json["ItemDropChance"].ToString()));
-                DataManager.consumeItemChance       = float.Parse(ToData(json["ConsumeItemChance"].ToString()));
-                DataManager.materialItemChance      = float.Parse(ToData(json["MaterialItemChance"].ToString()));
-                DataManager.legendItemChange        = float.Parse(ToData(json["LegendItemChange"].ToString()));
-                DataManager.epicItemChance          = float.Parse(ToData(json["EpicItemChance"].ToString()));
-                DataManager.rareItemChance          = float.Parse(ToData(json["RareItemChance"].ToString()));
-                DataManager.bossAttackPower         = float.Parse(ToData(json["BossAttackPower"].ToString()));
+                DataManager.itemDropChance          = float.Parse(ToData(json["ItemDropChance"].ToString()), CultureInfo.InvariantCulture);
+                DataManager.consumeItemChance       = float.Parse(ToData(json["ConsumeItemChance"].ToString()), CultureInfo.InvariantCulture);
+                DataManager.materialItemChance      = float.Parse(ToData(json["MaterialItemChance"].ToString()), CultureInfo.InvariantCulture);
+                DataManager.legendItemChange        = float.Parse(ToData(json["LegendItemChange"].ToString()), CultureInfo.InvariantCulture);
+                DataManager.epicItemChance          = float.Parse(ToData(json["EpicItemChance"].ToString()), CultureInfo.InvariantCulture);
+                DataManager.rareItemChance          = float.Parse(ToData(json["RareItemChance"].ToString()), CultureInfo.InvariantCulture);
+                DataManager.bossAttackPower         = float.Parse(ToData(json["BossAttackPower"].ToString()), CultureInfo.InvariantCulture);
 
                 JsonToUserData(json, Singleton<DataManager>.Instance.userData);
             } else {
                 Debug.Log("coLoadGameData() Error!! www.text:" + www.text);
+                Util.ShowPopup(SystemPopupType.ConnectError);
             }
         }
     }
@@ -306,37 +312,41 @@ public class WWWManager : SingletonMono<WWWManager> {
             userData.storeItemData          = ToData(json[0]["StoreItemData"].ToString());
         }
         userData.canRestart                 = int.Parse(ToData(json[0]["CanRestart"].ToString())) == 1 ? true : false;
-        DataManager.unreadMessageCount      = int.Parse(ToData(json[0]["UnreadMessageCount"].ToString()));
+        // Another user's record (an opponent or a profile) leaves the player's own message count,
+        // ladder seasons and flags as they are.
+        if (userData.userID == Singleton<DataManager>.Instance.userData.userID) {
+            DataManager.unreadMessageCount      = int.Parse(ToData(json[0]["UnreadMessageCount"].ToString()));
 
-        Singleton<DataManager>.Instance.ladderSeason                    = int.Parse(ToData(json[0]["Season"].ToString()));
-        Singleton<DataManager>.Instance.ladderSeasonEndDate             = ToData(json[0]["EndDate"].ToString());
-        DataManager.rewardItem                                          = (ItemID)(int.Parse(ToData(json[0]["RewardItem"].ToString())));
-        DataManager.rewardItem2                                         = (ItemID)(int.Parse(ToData(json[0]["RewardItem2"].ToString())));
-        DataManager.rewardJewel                                         = int.Parse(ToData(json[0]["RewardJewel"].ToString()));
-        DataManager.rewardGold                                          = int.Parse(ToData(json[0]["RewardGold"].ToString()));
-
-
-        Singleton<DataManager>.Instance.newLadderSeason                 = int.Parse(ToData(json[0]["NewSeason"].ToString()));
-        Singleton<DataManager>.Instance.newLadderSeasonEndDate          = ToData(json[0]["NewEndDate"].ToString());
-        DataManager.newRewardItem                                       = (ItemID)(int.Parse(ToData(json[0]["NewRewardItem"].ToString())));
-        DataManager.newRewardItem2                                      = (ItemID)(int.Parse(ToData(json[0]["NewRewardItem2"].ToString())));
-        DataManager.newRewardJewel                                      = int.Parse(ToData(json[0]["NewRewardJewel"].ToString()));
-        DataManager.newRewardGold                                       = int.Parse(ToData(json[0]["NewRewardGold"].ToString()));
+            Singleton<DataManager>.Instance.ladderSeason                    = int.Parse(ToData(json[0]["Season"].ToString()));
+            Singleton<DataManager>.Instance.ladderSeasonEndDate             = ToData(json[0]["EndDate"].ToString());
+            DataManager.rewardItem                                          = (ItemID)(int.Parse(ToData(json[0]["RewardItem"].ToString())));
+            DataManager.rewardItem2                                         = (ItemID)(int.Parse(ToData(json[0]["RewardItem2"].ToString())));
+            DataManager.rewardJewel                                         = int.Parse(ToData(json[0]["RewardJewel"].ToString()));
+            DataManager.rewardGold                                          = int.Parse(ToData(json[0]["RewardGold"].ToString()));
 
 
-        Singleton<DataManager>.Instance.eventLadderSeason               = int.Parse(ToData(json[0]["EventSeason"].ToString()));
-        Singleton<DataManager>.Instance.eventLadderSeasonEndDate        = ToData(json[0]["EventEndDate"].ToString());
-        DataManager.eventRewardItem1                                    = (ItemID)(int.Parse(ToData(json[0]["EventRewardItem1"].ToString())));
-        DataManager.eventRewardItem1Amount                              = int.Parse(ToData(json[0]["EventRewardItem1Amount"].ToString()));
-        DataManager.eventRewardItem2                                    = (ItemID)(int.Parse(ToData(json[0]["EventRewardItem2"].ToString())));
-        DataManager.eventRewardItem2Amount                              = int.Parse(ToData(json[0]["EventRewardItem2Amount"].ToString()));
-        DataManager.eventRewardItem3                                    = (ItemID)(int.Parse(ToData(json[0]["EventRewardItem3"].ToString())));
-        DataManager.eventRewardItem3Amount                              = int.Parse(ToData(json[0]["EventRewardItem3Amount"].ToString()));
-        DataManager.eventRewardItem4                                    = (ItemID)(int.Parse(ToData(json[0]["EventRewardItem4"].ToString())));
-        DataManager.eventRewardItem4Amount                              = int.Parse(ToData(json[0]["EventRewardItem4Amount"].ToString()));
+            Singleton<DataManager>.Instance.newLadderSeason                 = int.Parse(ToData(json[0]["NewSeason"].ToString()));
+            Singleton<DataManager>.Instance.newLadderSeasonEndDate          = ToData(json[0]["NewEndDate"].ToString());
+            DataManager.newRewardItem                                       = (ItemID)(int.Parse(ToData(json[0]["NewRewardItem"].ToString())));
+            DataManager.newRewardItem2                                      = (ItemID)(int.Parse(ToData(json[0]["NewRewardItem2"].ToString())));
+            DataManager.newRewardJewel                                      = int.Parse(ToData(json[0]["NewRewardJewel"].ToString()));
+            DataManager.newRewardGold                                       = int.Parse(ToData(json[0]["NewRewardGold"].ToString()));
 
-        Singleton<DataManager>.Instance.canJoinEventLadder              = int.Parse(ToData(json[0]["CanJoinEventLadder"].ToString())) == 1 ? true : false;
-        Singleton<DataManager>.Instance.reset                           = int.Parse(ToData(json[0]["Reset"].ToString()));
+
+            Singleton<DataManager>.Instance.eventLadderSeason               = int.Parse(ToData(json[0]["EventSeason"].ToString()));
+            Singleton<DataManager>.Instance.eventLadderSeasonEndDate        = ToData(json[0]["EventEndDate"].ToString());
+            DataManager.eventRewardItem1                                    = (ItemID)(int.Parse(ToData(json[0]["EventRewardItem1"].ToString())));
+            DataManager.eventRewardItem1Amount                              = int.Parse(ToData(json[0]["EventRewardItem1Amount"].ToString()));
+            DataManager.eventRewardItem2                                    = (ItemID)(int.Parse(ToData(json[0]["EventRewardItem2"].ToString())));
+            DataManager.eventRewardItem2Amount                              = int.Parse(ToData(json[0]["EventRewardItem2Amount"].ToString()));
+            DataManager.eventRewardItem3                                    = (ItemID)(int.Parse(ToData(json[0]["EventRewardItem3"].ToString())));
+            DataManager.eventRewardItem3Amount                              = int.Parse(ToData(json[0]["EventRewardItem3Amount"].ToString()));
+            DataManager.eventRewardItem4                                    = (ItemID)(int.Parse(ToData(json[0]["EventRewardItem4"].ToString())));
+            DataManager.eventRewardItem4Amount                              = int.Parse(ToData(json[0]["EventRewardItem4Amount"].ToString()));
+
+            Singleton<DataManager>.Instance.canJoinEventLadder              = int.Parse(ToData(json[0]["CanJoinEventLadder"].ToString())) == 1 ? true : false;
+            Singleton<DataManager>.Instance.reset                           = int.Parse(ToData(json[0]["Reset"].ToString()));
+        }
 
         userData.SetData();
     }
@@ -780,9 +790,11 @@ public class WWWManager : SingletonMono<WWWManager> {
         WWW www = new WWW(DataManager.URL, rawData);
         yield return www;
 
-        JsonData json = JsonMapper.ToObject(www.text);
-        if(json.Count > 0) {
-            item.itemNo = int.Parse(ToData(json["No"].ToString()));
+        if(www.error == null) {
+            JsonData json = JsonMapper.ToObject(www.text);
+            if(json.Count > 0) {
+                item.itemNo = int.Parse(ToData(json["No"].ToString()));
+            }
         }
     }
 
@@ -1137,8 +1149,10 @@ public class WWWManager : SingletonMono<WWWManager> {
 
         AddField(form, "Mode", "PvPResultWin");
         AddField(form, "Server", DataManager.server.ToString());
-        if (SingletonMono<GameManager>.Instance.pvpType == PvPType.SeasonLadder) {
+        if (SingletonMono<GameManager>.Instance.pvpType == PvPType.SeasonLadder || SingletonMono<GameManager>.Instance.pvpType == PvPType.Ladder) {
             AddField(form, "Season", Singleton<DataManager>.Instance.ladderSeason.ToString());
+        } else if (SingletonMono<GameManager>.Instance.pvpType == PvPType.EventSeasonLadder) {
+            AddField(form, "Season", Singleton<DataManager>.Instance.eventLadderSeason.ToString());
         } else {
             AddField(form, "Season", Singleton<DataManager>.Instance.newLadderSeason.ToString());
             Debug.Log("DataManager.Instance.newLadderSeason:" + Singleton<DataManager>.Instance.newLadderSeason);

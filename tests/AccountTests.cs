@@ -64,12 +64,15 @@ public class AccountTests
 	[Fact]
 	public void PlayGamesSignsInAndOutOpensItsScreensAndGetsTheStageClears()
 	{
-		var h = Named("Tester");
+		var h = new Harness();
+		Social.ReportScore(40, Global.leaderboard_stage_clear_ranking2, null);   // 40 clears counted before
+		h.Named("Tester");
 		h.Do("wait 30");
 		PlayGamesPlatform gp = PlayGamesPlatform.Instance;
 		int max = DataManager.Instance.userData.maxClearStage;
 		Assert.True(max > 0);
 		Assert.Equal(max, gp.scores[Global.leaderboard_stage_clear_ranking1][h.Settings.PlayerId]);
+		Assert.Equal(40 + GameManager.Instance.stage - 1, gp.scores[Global.leaderboard_stage_clear_ranking2][h.Settings.PlayerId]);
 		Assert.Equal(100, gp.achievements[Global.achievement_first_stage_clear]);
 		int boards = gp.leaderboardUIShown, achievements = gp.achievementsUIShown;
 		Assert.Contains("login: \"Connected\"", h.Do("tap MenuPopup.ShowPopup"));

@@ -231,6 +231,11 @@ public class BattleTests
 		h.Start();
 		Assert.Contains("label /UI Root/restartText: \"Restart - 40th\"", h.Connect());
 		Assert.Equal("enabled", h.Show("UIManager.restartButton"));
+		// Without a connection the check fails and the button is offered again.
+		DataManager.URL = "http://127.0.0.1:9/";
+		h.Do("tap UIManager.OnClickRestart");
+		Assert.Equal("enabled", h.Show("UIManager.restartButton"));
+		DataManager.URL = h.Url;
 		string screen = h.Do("tap UIManager.OnClickRestart") + h.Do("wait 2");
 		Assert.Contains("label /UI Root/stageText: \"40\"", screen);
 		Assert.Equal("disabled", h.Show("UIManager.restartButton"));

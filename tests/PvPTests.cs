@@ -84,6 +84,7 @@ public class PvPTests
 
 			DataManager.Instance.IncreaseAsset(AssetType.Heart, 5, AssetGainReason.Gift);
 			Upgrade(alice, 4);
+			RuneInventory.Instance.AddItem(ItemData.Instance.GetItem((ItemID)2000));   // Bob's attack rune lifts his heroes only
 			screen = Match(h, "PVP3");
 			Assert.Contains("label /UI Root/heartText: \"4/5\"", screen);
 			Assert.Contains("label /UI Root/opponentName: \"Alice\"", screen);
@@ -161,7 +162,11 @@ public class PvPTests
 			Assert.Contains("label " + row + "winLose: \"W\"", screen);
 			Assert.Contains("label " + row + "score: \"+5\"", screen);
 			Assert.Contains("label " + row + "date: \"PvP 5vs5(" + s.State.GetWorld(1).PvPHistories[0].Date + ")\"", screen);
+			alice.Set("CanJoinEventLadder", 0);
+			s.Call("Mode", "SendMessage", "Server", "1", "SenderUserID", bob.UserID, "UserID", alice.UserID, "Content", "Hi");
 			Assert.Contains("label /UI Root/Popup/PopupUserInfo/userName: \"Alice\"", h.Do("tap PvPLogItem.OnClick"));
+			// Alice's profile leaves Bob's own unread count and event ladder entry as they were.
+			Assert.Equal((0, true), (DataManager.unreadMessageCount, DataManager.Instance.canJoinEventLadder));
 		}
 		finally { s.Stop(); }
 	}
@@ -239,6 +244,13 @@ public class PvPTests
 			Until(h, "stageTitleText: \"stage\"");
 			Assert.Equal(1005, bob.Ratings["SeasonLadder#3"]);
 			Assert.Equal((1, 1), (DataManager.Instance.userData.winCount, DataManager.Instance.userData.loseCount));
+
+			// An event ladder win is rated in the event season.
+			s.State.GetWorld(1).EventSeasonLadder.Season = 5;
+			Match(h, "EventSeasonLadder");
+			Units.enemyUnits.ForEach(Kill);
+			Until(h, "stageTitleText: \"stage\"");
+			Assert.Equal(1005, bob.Ratings["EventSeasonLadder#5"]);
 		}
 		finally { s.Stop(); }
 	}

@@ -26,7 +26,7 @@ public class SocialTests
 		long before = Jewel();
 		string screen = h.Do("tap DailyQuest.OnClickQuest");
 		Assert.Contains("label /UI Root/DailyQuest/content: \"Kill(0/50)\"", screen);
-		Assert.Contains("label /UI Root/jewelText: \"" + (before + 10) + "\"", screen);
+		Assert.Contains("label /UI Root/jewelText: \"" + (before + 2) + "\"", screen);
 		Assert.Equal("1", h.Account().Get("DailyQuestStep"));
 		// Last logged in yesterday: the first start today begins today's quest.
 		h.Account().Set("LastLoginDate", ServerState.Format(Harness.Server.State.Now().AddDays(-1)));

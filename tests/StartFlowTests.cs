@@ -1,3 +1,4 @@
+using System.Globalization;
 using GameServerStandIn;
 using Xunit;
 
@@ -11,7 +12,11 @@ public class StartFlowTests
 		// World 1 is chosen when none is saved, so Connect is ready at once.
 		Assert.Equal("True", h.Show("StartManager.server1.value"));
 		Assert.Equal("enabled", h.Show("StartManager.connect"));
-		string screen = h.Do("tap StartManager.OnClickConnect") + h.Do("wait 10");
+		// On a device whose numbers write a decimal comma, the server's decimal points still read right.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		string screen;
+		try { screen = h.Do("tap StartManager.OnClickConnect") + h.Do("wait 10"); } finally { CultureInfo.CurrentCulture = culture; }
 		Account a = h.Account();
 		Assert.Contains("label /UI Root/stageText: \"1\"", screen);
 		Assert.Contains("label /UI Root/goldText: \"" + a.Get("Gold") + "\"", screen);
@@ -20,6 +25,7 @@ public class StartFlowTests
 		Assert.NotEqual("null", h.Show("UIAPManager.controller"));
 		Assert.NotEmpty(Harness.Get<UnitManager>().allyUnits);
 		Assert.NotEmpty(Harness.Get<UnitManager>().enemyUnits);
+		Assert.Equal(Harness.Server.State.Config.ItemDropChance, DataManager.itemDropChance);
 	}
 
 	[Fact]
@@ -68,6 +74,11 @@ public class StartFailureTests
 		h.Do("tap PopupSystem.OnClickButton");
 		Assert.NotSame(before, Harness.Get<StartManager>());
 		Assert.Equal("Connect Error", h.Show("PopupSystem.title"));
+		// The server is lost after the version check: the account load fails with the same error.
+		h = new Harness();
+		h.Do("tap StartManager.OnClickConnect");
+		DataManager.URL = "http://127.0.0.1:9/";
+		Assert.Contains("label /UI Root/PopupSystem(Clone)/title: \"Connect Error\"", h.Do("wait 5"));
 	}
 
 	[Fact]

@@ -545,9 +545,11 @@ namespace GameServerStandIn
 			Account a = h == null ? null : w.ByNo(h.UserNo);
 			if (a == null) return new Reply();
 			if (h.Result == 0) {
+				// The win is rated in the season the client names (a season ladder's current one without it).
+				string key = RatingKey(w, h.PvPType, q.Int("Season"));
 				h.Result = 1;
-				h.Rating = Rating(a, h.RatingKey) + Config.LoseRating + Config.WinRating;
-				a.Ratings[h.RatingKey] = h.Rating;
+				h.Rating = Rating(a, key) + Config.LoseRating + Config.WinRating;
+				a.Ratings[key] = h.Rating;
 				a.WinCount++;
 				a.LoseCount = Math.Max(0, a.LoseCount - 1);
 			}

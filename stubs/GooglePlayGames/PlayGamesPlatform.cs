@@ -124,7 +124,7 @@ namespace GooglePlayGames
 
 	public class PlayGamesScore : IScore
 	{
-		public readonly long value;
+		public long value { get; }
 		readonly string mUserID;
 
 		public PlayGamesScore(string userID, long value)

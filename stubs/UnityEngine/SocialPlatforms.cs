@@ -20,6 +20,7 @@ namespace UnityEngine.SocialPlatforms
 	public interface IScore
 	{
 		string userID { get; }
+		long value { get; }
 	}
 
 	public interface ISocialPlatform
