@@ -151,7 +151,7 @@ namespace Host
 		// What the prefabs hold beyond placeholders (Resources keeps them until the engine is reset).
 		static void BuildPrefabs()
 		{
-			// The coin burst: its coins and the six curves they fly by.
+			// The coin burst: its coins, spread around its centre, and the six curves they fly by.
 			GameObject coins = (GameObject)Resources.Load("Prefabs/Effect/GetGold");
 			if (coins.GetComponentsInChildren<GetGold>(true).Length > 0) return;
 			GetGold gg = coins.AddComponent<GetGold>();
@@ -159,7 +159,9 @@ namespace Host
 			for (int i = 0; i < 6; i++)
 			{
 				gg.animationCurve[i] = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-				new GameObject("Coin" + i).transform.parent = coins.transform;
+				Transform coin = new GameObject("Coin" + i).transform;
+				coin.parent = coins.transform;
+				coin.localPosition = new Vector3(0.2f * i - 0.5f, 0.3f, 0f);
 			}
 			// A hero's equipment: one slot per EquipmentType, in its order.
 			InventoryCharacter ic = ((GameObject)Resources.Load("Prefabs/UI/InventoryCharacter")).AddComponent<InventoryCharacter>();

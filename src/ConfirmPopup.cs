@@ -42,7 +42,6 @@ public class ConfirmPopup : MonoBehaviour {
 	}
 
 	public void ShowPopup(ConfirmPopupType cpt) {
-		// If the popup is closed within a second, this delayed call still runs and pauses battle.
 		this.Invoke("SetFocus", 1f);
 		SingletonMono<ItemTooltip>.Instance.DisapearTooltip();
 		GameObject popup = GameObject.Find("/UI Root/Popup/PopupConfirm/Popup");
@@ -210,6 +209,7 @@ public class ConfirmPopup : MonoBehaviour {
 	/// confirm(true) and then close.
 	/// </summary>
 	public void OnClickOK() {
+		this.CancelInvoke("SetFocus");
 		if (popupType == ConfirmPopupType.MagicExtractComplete) {
 			// Only after MagicExtractComplete is input given back to the UI layer; other popups
 			// leave the event mask set as it is.
@@ -241,6 +241,7 @@ public class ConfirmPopup : MonoBehaviour {
 	/// OnClickOK.
 	/// </summary>
 	public void OnClickClose() {
+		this.CancelInvoke("SetFocus");
 		if (popupType == ConfirmPopupType.MagicExtractComplete) {
 			this.Invoke("SetUIFocus", 1f);
 		}

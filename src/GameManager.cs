@@ -344,7 +344,7 @@ public class GameManager : SingletonMono<GameManager> {
 				return 0;
 			}
 
-			float deltaTime = sumTime;
+			float deltaTime = sumTime + Time.deltaTime;
 			sumTime = 0;
 
 			frameDeltaTime = deltaTime * SingletonMono<GameManager>.Instance.gameSpeed;

@@ -42,7 +42,7 @@ public class GameOverPopup : MonoBehaviour
 
     private void Update()
     {
-        if (canAutoRestart)
+        if (canAutoRestart && enabeCounting)
         {
             if (sumTimeForCount < MAX_FOR_COUNT)
             {
@@ -140,6 +140,7 @@ public class GameOverPopup : MonoBehaviour
 
     private void Close()
     {
+        this.CancelInvoke("ShowTooltip");
         // 게임오버 팝업 안에 들어갈 경우 창 닫을 때 툴팁도 지워줌 
         if (!canAutoRestart)
             SingletonMono<GameTooltip>.Instance.OnClick();

@@ -38,7 +38,7 @@ public class SkillDataInfo
     private bool canUseSkill = false;
     public bool isReservedCasting;
     public SKillDetailInfo detailInfo = new SKillDetailInfo();
-    private float coolTimeRate = 100f;
+    private float coolTimeRate = 0f;
     public string readyTime = string.Empty;
     private CharacterData charData;
 
@@ -108,9 +108,9 @@ public class SkillDataInfo
             }
         }
 
-        // Saves 0 for auto-cast on and 1 for off. The key is unitID plus the current title, which
-        // includes the " lv" level text.
-        PlayerPrefs.SetInt( this.charData.unitID + this.detailInfo.title, this.autoCast == true ? 0 : 1 );
+        // Saves 0 for auto-cast on and 1 for off. The key is unitID plus the skill type, so it
+        // stays the same across levels.
+        PlayerPrefs.SetInt( this.charData.unitID + this.skillType.ToString(), this.autoCast == true ? 0 : 1 );
     }
 
     /// <summary>
@@ -220,8 +220,7 @@ public class SkillDataInfo
 
     /// <summary>
     /// Reads the choice saved by SetInverseAutoCast. A missing key reads as 0 through
-    /// PlayerPrefs.GetInt, so auto-cast defaults to on. It needs the title already built, since the
-    /// title is part of the key.
+    /// PlayerPrefs.GetInt, so auto-cast defaults to on.
     /// </summary>
     void SetAutoCast()
     {
@@ -229,7 +228,7 @@ public class SkillDataInfo
         if( this.charData == null )
             return;
 
-        if( PlayerPrefs.GetInt( this.charData.unitID + this.detailInfo.title ) == 0 )
+        if( PlayerPrefs.GetInt( this.charData.unitID + this.skillType.ToString() ) == 0 )
         {
             this.autoCast = true;
         }
@@ -501,7 +500,6 @@ public class SkillDataInfo
         // Shows the base cooldown from SkillManager, not the rate-adjusted value from GetCoolTime.
         this.detailInfo.coolTime = Locale.Text( "Cool Time" ) + ": " + Util.ToString(SkillManager.GetSkill( this.skillType ).coolTime) + " " + Locale.Text( "Sec" );
 
-        // Runs last because the saved-choice key depends on the title built above.
         SetAutoCast();
     }
 

@@ -55,9 +55,9 @@ public class GetGold : MonoBehaviour
         yield return new WaitForSeconds(0.3f);
 
         GameObject destGold = GameObject.Find("/GameManager/Asset/Gold");
-        // The target is converted into the space of the first coin. The siblings share a parent,
-        // so one local position serves all of them.
-        Vector3 destPos = goldList[0].transform.InverseTransformPoint(destGold.transform.position);
+        // The target is converted into the coins' parent space, where their local positions are
+        // measured, so one local position serves all of them.
+        Vector3 destPos = this.transform.InverseTransformPoint(destGold.transform.position);
 
         for (int i = 0; i < goldList.Count; i++)
         {

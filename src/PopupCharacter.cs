@@ -86,8 +86,9 @@ public class PopupCharacter : SingletonMono<PopupCharacter>
 				UIWidget widget = go.AddComponent<UIWidget>();	
 				widget.SetAnchor(firstGO.transform);
 				
-				// Each offset is 682 per index here, while centring steps by 341. The two scales
-				// must be changed together.
+				// SetAnchor ties all four edges to the first card; only the left edge moves, by 682
+				// per index, so the centre of this widget sits 341 per index along, the step centring
+				// uses.
 				widget.leftAnchor.SetHorizontal(go.transform, 341 * i * 2);
 			}
 

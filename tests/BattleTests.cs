@@ -55,6 +55,20 @@ public class BattleTests
 			Assert.Contains("HelixHealing(Clone)", bullets);
 			Assert.Contains(skill.skillType + "(Clone)", bullets);
 			Assert.Equal(2, DataManager.Instance.userData.maxClearStage);
+			// A kill's coins land on the gold counter.
+			Vector3 counter = GameObject.Find("/GameManager/Asset/Gold").transform.position;
+			bool landed = false;
+			for (int i = 0; i < 300 && !landed; i++)
+			{
+				h.Do("wait 0.03");
+				foreach (TweenPosition tw in Harness.Get<EffectManager>().effectContainer.GetComponentsInChildren<TweenPosition>(false))
+					if (tw.duration == 0.7f && !tw.enabled)
+					{
+						Assert.True(Vector2.Distance(tw.transform.position, counter) < 0.01f);
+						landed = true;
+					}
+			}
+			Assert.True(landed);
 			// Paused, the spawn explosions and coin bursts still play out and remove themselves.
 			h.Do("tap UIManager.OnClickPause");
 			h.Do("wait 5");
@@ -152,6 +166,7 @@ public class BattleTests
 		string screen = h.Do("tap GameOverPopup.OnClickRevive");
 		Assert.Contains("shown /UI Root/Popup/PopupConfirm", screen);
 		Assert.DoesNotContain("hidden /UI Root/Popup/PopupGameOver", screen);
+		Assert.DoesNotContain("hidden /UI Root/Popup/PopupGameOver", h.Do("wait 12"));	// no restart behind the confirm popup
 		h.Do("tap ConfirmPopup.OnClickClose");
 		screen = h.Do("wait 10");
 		Assert.Contains("hidden /UI Root/Popup/PopupGameOver", screen);
@@ -250,6 +265,12 @@ public class BattleTests
 		Assert.True(Harness.Get<GameManager>().isPauseBattle);
 		h.Do("tap ConfirmPopup.OnClickClose");
 		Assert.False(Harness.Get<GameManager>().isPauseBattle);
+		h.Commands.SettleSeconds = 0.5f;	// closed within its first second, it leaves the battle running
+		h.Do("key Escape");
+		h.Do("tap ConfirmPopup.OnClickClose");
+		h.Do("wait 2");
+		Assert.False(Harness.Get<GameManager>().isPauseBattle);
+		h.Commands.SettleSeconds = 1f;
 		h.Do("wait 20");
 		Assert.Contains("shown /UI Root/Popup/PopupConfirm", h.Do("tap GameOverPopup.OnClickGameQuit"));
 		screen = h.Do("tap ConfirmPopup.OnClickOK") + h.Do("wait 2");
@@ -273,13 +294,20 @@ public class BattleTests
 		Assert.Equal("5/5", ScreenText("/UI Root/heartText"));
 	}
 
-	// At a low performance level the battle runs slower, but every unit still gets its game time.
+	// At a low performance level the battle runs, and its game time, though it comes in steps, keeps up
+	// with real time.
 	[Fact]
 	public void AtLowPerformanceTheBattleStillRuns()
 	{
 		var h = Battle();
 		h.Do("set MenuPopup.performance Low");
 		Assert.Contains("label /UI Root/stageText: \"2\"", h.Do("wait 45"));
+		// 2 s at speed 1.5 give a skill 3 s of cooldown.
+		SkillDataInfo skill = DataManager.Instance.GetCharacterData(UnitID.Champion).skillList[0];
+		skill.level = 1;
+		float cooled = skill.detailInfo.sumCoolTime;
+		h.Do("wait 2");
+		Assert.InRange(skill.detailInfo.sumCoolTime - cooled, 2.8f, 3.2f);
 	}
 
 	// The hit rules: defence cuts a hit to a*a/(a+d), a critical doubles it (critical rate minus tough),
