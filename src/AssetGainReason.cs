@@ -13,4 +13,5 @@ public enum AssetGainReason
 	PvP5Win,
 	PvP8Win,
 	Review,
+	ItemSell,
 }

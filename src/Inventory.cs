@@ -710,8 +710,8 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 						}
 
 						// The source slot is emptied only after its contents have been re-added.
-						// The re-add never targets this slot, because an empty slot was already
-						// found before it.
+						// A stack with no open stack before it is re-added onto itself first, but
+						// the loop then runs to its grown count, so all its own units land elsewhere.
 						script.SetEmpty(true);
 						return;
 					}
@@ -796,9 +796,9 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 
 			if (this.updateMenuCaller is InventoryItemSlot)
 			{
-				// Each popup keeps its own handler list. OnConfirmSellEvent unsubscribes from the
-				// matching one, so a cancelled popup leaves the handler attached for the next
-				// open.
+				// Each popup keeps its own handler list. This popup raises false before true, so
+				// a cancel leaves the handler attached; it is taken off before it is added again.
+				PopupConfirmItemSell.confirmPopupEvent -= OnConfirmSellEvent;
 				PopupConfirmItemSell.confirmPopupEvent += OnConfirmSellEvent;
 				SingletonMono<PopupConfirmItemSell>.Instance.Show();
 			}
@@ -844,8 +844,35 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 			}
 
 			// The delay lets the confirm popup close before the result tooltip is shown.
-			Invoke("ShowExtractResult",0.5f);
+			Invoke("ShowSellResult",0.5f);
 		}
+		else if (!(this.updateMenuCaller is InventoryItemSlot))
+			ConfirmPopup.confirmPopupEvent -= OnConfirmSellEvent;
+	}
+
+	/// <summary>
+	/// Pays the sold item's gold and removes it from the bag slot or the hero's slot it was sold
+	/// from. The bag is then saved to the server at once, as after an extraction.
+	/// </summary>
+	private void ShowSellResult()
+	{
+		int gold = GetGoldAmoutForSell(false);
+
+		if(updateMenuCaller is InventoryItemSlot)
+		{
+			selectedSlot.SetEmpty(true);
+			SetUnselectSlots();
+		}
+		else
+		{
+			SingletonMono<PopupCharacter>.Instance.GetCurrentInventoryCharacter().SetEmpty((CharInventoryItem)updateMenuCaller);
+		}
+
+		SingletonMono<ItemTooltip>.Instance.DisapearTooltip();
+		SingletonMono<GameTooltip>.Instance.Show(GameTooltipType.GetItem, string.Format(Locale.Text("You got the {0} golds."), Util.GetNumberFormat(gold)), 1);
+		Singleton<DataManager>.Instance.IncreaseAsset(AssetType.Gold, gold, AssetGainReason.ItemSell);
+
+		DataManager.Instance.userData.ForceSaveToServer();
 	}
 
 

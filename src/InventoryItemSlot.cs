@@ -29,10 +29,10 @@ public class InventoryItemSlot : MonoBehaviour {
 
     // set item with image
     public void SetItem(ItemInfo item) {
+        // The previous item is unsubscribed first, so removing it later cannot empty this slot,
+        // and a second SetItem of the same item does not subscribe twice.
+        if (itemInfo != null) itemInfo.removeItemEvent -= OnRemoveItemEvent;
         itemInfo = item;
-        // This unsubscribes from the item just assigned, not the previous one, so only a second
-        // SetItem of the same item is kept from double subscribing.
-        itemInfo.removeItemEvent -= OnRemoveItemEvent;
         item.removeItemEvent += OnRemoveItemEvent;
 
         if (item.itemID == ItemID.ITEM_EMPTY) {

@@ -76,6 +76,7 @@ public class PopupConfirmItemSell : SingletonMono<PopupConfirmItemSell>
     
     public void OnClose() 
     {
+        CancelInvoke("SetFocus");
 		GameObject target = GameObject.Find("/UI Root/Popup/PopupConfirmItemSell/Popup");
 		SingletonMono<UIManager>.Instance.PopupAnimation(target, PopupAnimationType.Close);
         if(confirmPopupEvent != null)  confirmPopupEvent(false);

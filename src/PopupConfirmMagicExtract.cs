@@ -113,6 +113,7 @@ public class PopupConfirmMagicExtract : SingletonMono<PopupConfirmMagicExtract>
     
     public void OnClose() 
     {
+        CancelInvoke("SetFocus");
 		GameObject target = GameObject.Find("/UI Root/Popup/PopupConfirmMagicExtract/Popup");
 		SingletonMono<UIManager>.Instance.PopupAnimation(target, PopupAnimationType.Close);
         if(confirmPopupEvent != null) confirmPopupEvent(false);

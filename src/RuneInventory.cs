@@ -275,7 +275,7 @@ public partial class RuneInventory : SingletonMono<RuneInventory>
 	/// excludeSlots lets a caller reserve slots it is about to fill so the same empty slot is not
 	/// returned twice.
 	/// </summary>
-	public RuneItemSlot GetEmptyItemSlot(System.Collections.Generic.List<InventoryItemSlot> excludeSlots = null)
+	public RuneItemSlot GetEmptyItemSlot(System.Collections.Generic.List<RuneItemSlot> excludeSlots = null)
 	{
 		for (int i = 0; i < GetSlotCount(); i++)
 		{
@@ -310,6 +310,7 @@ public partial class RuneInventory : SingletonMono<RuneInventory>
 		// Removal goes through the item's event, which empties the slot that subscribed to it.
 		selectedSlot.GetItem().RemoveItem();
 		SetUnselectSlots();
+		selectedSlot = null;
 		SingletonMono<UnitManager>.Instance.UpdateUnitData();
 		return true;
 	}

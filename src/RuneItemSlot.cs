@@ -36,6 +36,12 @@ public class RuneItemSlot : MonoBehaviour
 	/// </summary>
 	public void SetItem(ItemInfo item, bool justView = false)
 	{
+		// The previous item is unsubscribed first, so removing it later cannot empty this slot, and
+		// repeated SetItem calls on the same item don't add the handler twice.
+		if (itemInfo != null)
+		{
+			itemInfo.removeItemEvent -= OnRemoveItemEvent;
+		}
 		itemInfo = item;
 		this.justView = justView;
 		if (justView)
@@ -48,9 +54,6 @@ public class RuneItemSlot : MonoBehaviour
 			scroll = slotBox.AddComponent<UIDragScrollView>();
 			scroll.scrollView = UnityEngine.GameObject.Find("/UI Root/InventoryMenu/RuneMenu/RuneView").gameObject.GetComponent<UIScrollView>();
 		}
-		// Unsubscribes before subscribing so repeated SetItem calls on the same item don't add the
-		// handler twice.
-		itemInfo.removeItemEvent -= OnRemoveItemEvent;
 		item.removeItemEvent += OnRemoveItemEvent;
 		// An item with ItemID.None is shown as an empty slot.
 		if (item.itemID == ItemID.None)

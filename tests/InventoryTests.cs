@@ -239,6 +239,27 @@ public class InventoryTests
 	}
 
 	[Fact]
+	public void SynthesisOfWornGearKeepsTheGearSwappedIntoTheBag()
+	{
+		// Level 2 shoes are worn in place of level 1 ones, which go into the level 2 shoes' slot.
+		var h = Bag("1,1,1,2,1005,4,1006,8,1004,35,");
+		h.Do("tap InventoryItemSlot#0.OnClickItem");
+		h.Do("tap Inventory.OnclickEquip");
+		h.Do("tap InventoryItemSlot#1.OnClickItem");
+		h.Do("tap Inventory.OnclickEquip");
+		h.Do("tap CharInventoryItem#0.OnClickItem");
+		h.Do("tap Inventory.OnclickUpgrade");
+		h.Do("tap PopupSelectUpgrade.OnClickSynthesis");
+		for (int i = 0; i < 35; i++) h.Do("tap PopupSynthesis.OnClickAdd");
+		h.Do("tap PopupSynthesis.OnClickSynthesis");
+		h.Do("tap ConfirmPopup.OnClickOK");
+		Assert.Contains("\"The synthesis item was successful.\"", h.Do("wait 6"));
+		Assert.Equal(ItemID.LightShoes2, Harness.Get<CharInventoryItem>(0).GetItem().itemID);
+		Assert.False(Harness.Get<InventoryItemSlot>(1).IsEmpty());
+		Assert.StartsWith("1,1,", h.Account().Get("GameInventoryData"));
+	}
+
+	[Fact]
 	public void RuneBonusInfoListsTheAccountWideBonuses()
 	{
 		var h = Bag("", "2000,1,2001,1,");

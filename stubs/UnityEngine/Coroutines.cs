@@ -126,6 +126,11 @@ namespace UnityEngine
 			invokes.Add(new Invocation { target = target, method = method, due = Time.now + time });
 		}
 
+		internal static void CancelInvoke(MonoBehaviour target, string method)
+		{
+			invokes.RemoveAll(i => ReferenceEquals(i.target, target) && i.method == method);
+		}
+
 		internal static void RunInvokes()
 		{
 			Invocation[] due = invokes.Where(i => i.due <= Time.now + 1e-6).OrderBy(i => i.due).ToArray();

@@ -30,5 +30,8 @@ namespace UnityEngine
 		// Calls the parameterless method (of any access) by name after time game seconds, as long
 		// as this component is not destroyed.
 		public void Invoke(string methodName, float time) { Coroutines.AddInvoke(this, methodName, time); }
+
+		// Drops the calls of that name still waiting on this component.
+		public void CancelInvoke(string methodName) { Coroutines.CancelInvoke(this, methodName); }
 	}
 }
