@@ -121,6 +121,10 @@ public class SkillSlotButton : MonoBehaviour
 	public void SetSkillData(SkillDataInfo data, bool isReserved = false)
 	{
 		this.isReserved = isReserved;
+		if (skillData != null)
+		{
+			skillData.readySkillEvent -= OnReadySkillEvent;
+		}
 		skillData = data;
 		remainCooltime.text = string.Empty;
 		if (isReserved)
@@ -133,10 +137,7 @@ public class SkillSlotButton : MonoBehaviour
 		}
 		else
 		{
-			if (skillData != null)
-			{
-				skillData.readySkillEvent -= OnReadySkillEvent;
-			}
+			DeviceManager.longTouchEvent -= OnLongTouchEvent;
 			DeviceManager.longTouchEvent += OnLongTouchEvent;
 			skillData.readySkillEvent += OnReadySkillEvent;
 		}

@@ -69,7 +69,8 @@ public class UnitManager : SingletonMono<UnitManager>
         }
         
         // Units are updated after the checks, so a defeat or clear seen this frame is judged on
-        // last frame's state.
+        // last frame's state. The first unit to ask CanSearchEnemy this frame may search.
+        curSearchUnit = null;
         for (int i = 0; i < units.Count; i++)
             units[i].DoUpdate();
     }
@@ -1006,7 +1007,7 @@ public class UnitManager : SingletonMono<UnitManager>
         for (int i = 0; i < enemyList.Count; i++)
         {
             float distance = Vector2.Distance(bullet.GetCurPos(), enemyList[i].GetCurPos());
-            if (searchDistance > distance)
+            if (searchDistance > distance && enemyList[i].IsAlive())
                 candidate.Add(enemyList[i]);
         }
 

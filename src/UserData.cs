@@ -688,9 +688,8 @@ public class UserData
 	
 	public bool IsClearedNewMaxStage(int stage)
 	{
-		// stage > maxClearStage - 1 is stage >= maxClearStage, so replaying the current max also
-		// returns true and grants bonus power again.
-		if (stage > this.maxClearStage - 1)
+		// Accounts start at max 1 before stage 1 is cleared, so stage 1 at max 1 still counts as new.
+		if (stage > this.maxClearStage || stage == 1 && this.maxClearStage == 1)
 		{
 			this.IncreaseBonusAttackPower(DataManager.GetBonusBattlePower(stage));
 			this.maxClearStage = stage;

@@ -125,7 +125,7 @@ public static class Util
             curTime += Time.deltaTime;
             curValue = Interpolate.EaseInOutCubic(0.0f, len, curTime / runTime);
             value = curValue - prevValue;            
-            prevValue = value;
+            prevValue = curValue;
 
             resultValue = value;
             if (resultValue > 1) {
@@ -297,7 +297,7 @@ public static class Util
 
     public static string GetDiffTime(string time, int totalSec) {
         TimeSpan timeSpan = (DateTime.Parse(Now())) - (DateTime.Parse(time));
-        int localTime = DataManager.AD_SHOW_DELAY_TIME - (int)timeSpan.TotalSeconds;
+        int localTime = totalSec - (int)timeSpan.TotalSeconds;
 
         if (localTime < 60) {
             return localTime.ToString() + Locale.Text("s");
@@ -442,7 +442,7 @@ public static class Util
     }
 
     public static bool IsEnglish(string text) {
-        Regex regex = new Regex(@"^[a-zA-Z0-9\s\p{P}]-%*$", RegexOptions.None);
+        Regex regex = new Regex(@"^[a-zA-Z0-9\s\p{P}-%]*$", RegexOptions.None);
         for(int i = 0; i < text.Length; i++) {
             string umStr = text[i].ToString();
             

@@ -42,6 +42,8 @@ public class BattleTests
 			{
 				screen += h.Do("wait 0.2");
 				foreach (Transform t in Harness.Get<BulletManager>().bulletContainer.transform) bullets.Add(t.name);
+				// As if stage 2 had been cleared before (a restart goes back): its clear is a replay.
+				if (screen.Contains("stageText: \"2\"")) DataManager.Instance.userData.maxClearStage = 2;
 			}
 			Assert.Contains("label /UI Root/stageText: \"2\"", screen);
 			Assert.Contains("label /UI Root/stageText: \"3\"", screen);
@@ -55,6 +57,9 @@ public class BattleTests
 			Assert.Contains("HelixHealing(Clone)", bullets);
 			Assert.Contains(skill.skillType + "(Clone)", bullets);
 			Assert.Equal(2, DataManager.Instance.userData.maxClearStage);
+			// The first clear of stage 1 paid battle power; the replay of the best stage paid none.
+			Assert.Equal(1, DataManager.Instance.GetCharacterData(UnitID.Champion).bonusAttackPower);
+			Assert.Contains("label /UI Root/bonusMount2: \"+" + DataManager.GetBonusJewel(2) + "\"", screen + h.Do("wait 1"));
 			// Paused, the spawn explosions and coin bursts still play out and remove themselves.
 			h.Do("tap UIManager.OnClickPause");
 			h.Do("wait 5");
@@ -312,6 +317,13 @@ public class BattleTests
 		Assert.Matches("Damage\\(Clone\\)/text(#\\d)?: \"miss\"", h.Do("wait 0.1"));
 		enemy.OnBeHit(hero, 500, true);
 		Assert.Equal(10000, enemy.GetCurHP());
+		// A shot whose target fell turns to a living enemy close by, not to a fallen one nearer.
+		Unit fallen = Units.enemyUnits[1];
+		Bullet shot = new GameObject("Shot").AddComponent<Bullet>();
+		shot.transform.position = fallen.GetCurPos();
+		enemy.transform.position = fallen.GetCurPos() + new Vector3(1f, 0f, 0f);
+		Kill(fallen);
+		Assert.Same(enemy, Units.GetInDistanceEnemy(hero, shot, 1.5f));
 
 		long attack = hero.GetAttack(false);
 		hero.SetBuff(FactorValueType.Attack, 3f, 0.5f);

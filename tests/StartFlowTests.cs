@@ -54,6 +54,19 @@ public class StartFlowTests
 		Assert.Contains("label /UI Root/goldText: \"" + a.Get("Gold") + "\"", screen);
 		Assert.Contains("label /UI Root/stageText: \"" + DataManager.Instance.userData.GetRestartStage() + "\"", screen);
 	}
+
+	// In Japanese, labels in Japanese get the Japanese font and labels in Latin letters keep the Latin one.
+	[Fact]
+	public void InJapaneseALatinLabelKeepsTheLatinFont()
+	{
+		var h = new Harness();
+		h.Settings.Language = UnityEngine.SystemLanguage.Japanese;
+		h.Start();
+		h.Named("Hero");
+		UIManager ui = Harness.Get<UIManager>();
+		Assert.Same(ui.korFont, ui.allyName.bitmapFont);
+		Assert.Same(ui.jpnFont, ui.menuName[0].bitmapFont);
+	}
 }
 
 public class StartFailureTests
