@@ -57,15 +57,12 @@ public class BattleTests
 			Assert.Contains("HelixHealing(Clone)", bullets);
 			Assert.Contains(skill.skillType + "(Clone)", bullets);
 			Assert.Equal(2, DataManager.Instance.userData.maxClearStage);
-			// The first clear of stage 1 paid battle power; the replay of the best stage paid none.
-			Assert.Equal(1, DataManager.Instance.GetCharacterData(UnitID.Champion).bonusAttackPower);
-			Assert.Contains("label /UI Root/bonusMount2: \"+" + DataManager.GetBonusJewel(2) + "\"", screen + h.Do("wait 1"));
 			// A kill's coins land on the gold counter.
 			Vector3 counter = GameObject.Find("/GameManager/Asset/Gold").transform.position;
 			bool landed = false;
 			for (int i = 0; i < 300 && !landed; i++)
 			{
-				h.Do("wait 0.03");
+				screen += h.Do("wait 0.03");
 				foreach (TweenPosition tw in Harness.Get<EffectManager>().effectContainer.GetComponentsInChildren<TweenPosition>(false))
 					if (tw.duration == 0.7f && !tw.enabled)
 					{
@@ -74,6 +71,9 @@ public class BattleTests
 					}
 			}
 			Assert.True(landed);
+			// The first clear of stage 1 paid battle power; the replay of the best stage paid none.
+			Assert.Equal(1, DataManager.Instance.GetCharacterData(UnitID.Champion).bonusAttackPower);
+			Assert.Contains("label /UI Root/bonusMount2: \"+" + DataManager.GetBonusJewel(2) + "\"", screen + h.Do("wait 1"));
 			// Paused, the spawn explosions and coin bursts still play out and remove themselves.
 			h.Do("tap UIManager.OnClickPause");
 			h.Do("wait 5");
