@@ -189,6 +189,8 @@ public class StoreTests
 		h.Connect();
 		Assert.Equal(AdPosition.Bottom, BannerView.current.position);
 		h.Do("tap UIManager.OnClickMenuButton /UI Root/MainMenu/Buttons/Store");
+		// The cooldown is counted on the wall clock: the tap starts at the beginning of a second.
+		while (System.DateTime.Now.Millisecond > 100) System.Threading.Thread.Sleep(5);
 		Assert.Contains("label /UI Root/MainMenu/Store/AD0/Button/Label: \"5m 0s\"", h.Do("tap UIManager.OnClickShowAD1"));
 		Assert.False(Harness.Get<UIManager>().adButtons[0].isEnabled);
 		h.Do("tap UIManager.OnClickShowAD2");
