@@ -197,7 +197,10 @@ public class UserData
 			this.LoadPortrait();
 		}
 
-		SingletonMono<GPGSManager>.Instance.AddScore(BoardType.BattlePower, PvP8Power);
+		// Only the player's own power goes to the board, not an opponent's or a profile's.
+		if (this.userID == Singleton<DataManager>.Instance.userData.userID) {
+			SingletonMono<GPGSManager>.Instance.AddScore(BoardType.BattlePower, PvP8Power);
+		}
 	}
 
 	public void UpdateData()

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
@@ -163,10 +164,16 @@ public class PvPTests
 			Assert.Contains("label " + row + "score: \"+5\"", screen);
 			Assert.Contains("label " + row + "date: \"PvP 5vs5(" + s.State.GetWorld(1).PvPHistories[0].Date + ")\"", screen);
 			alice.Set("CanJoinEventLadder", 0);
+			Upgrade(alice, 9);
 			s.Call("Mode", "SendMessage", "Server", "1", "SenderUserID", bob.UserID, "UserID", alice.UserID, "Content", "Hi");
 			Assert.Contains("label /UI Root/Popup/PopupUserInfo/userName: \"Alice\"", h.Do("tap PvPLogItem.OnClick"));
 			// Alice's profile leaves Bob's own unread count and event ladder entry as they were.
 			Assert.Equal((0, true), (DataManager.unreadMessageCount, DataManager.Instance.canJoinEventLadder));
+			// Nor does it put Alice's stronger team on Bob's battle power board.
+			long board = 0;
+			Social.LoadScores(Global.leaderboard_team_battle_power_ranking, scores => board = scores.Single(x => x.userID == Social.localUser.id).value);
+			Assert.True(PopupUserInfo.Instance.userData.PvP8Power > board);
+			Assert.Equal(DataManager.Instance.userData.PvP8Power, board);
 		}
 		finally { s.Stop(); }
 	}
