@@ -423,6 +423,9 @@ public class WWWManager : SingletonMono<WWWManager> {
                 }
             }
             SingletonMono<PopupRanking>.Instance.LoadRankingListEvent(rankingList);
+        } else {
+            // An empty list ends the failed load, so the next selection can load again.
+            SingletonMono<PopupRanking>.Instance.LoadRankingListEvent(new List<UserRankingData>());
         }
         Util.StopLoadingIndicator();
     }

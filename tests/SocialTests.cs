@@ -168,6 +168,11 @@ public class SocialTests
 			bob.Commands.Set("PopupRanking.popupRanking", "Current Season Ladder Ranking");
 			bob.Do("tap PopupRanking.OnClickLocal");
 			Assert.Equal(new[] { "Bob" }, Harness.Get<PopupRanking>().grid.GetComponentsInChildren<RankingItem>(true).Select(r => r.userData.userName));
+			// A list that fails to load leaves the next one free to load.
+			DataManager.URL = "http://127.0.0.1:9/";
+			bob.Do("tap PopupRanking.OnClickGlogal");
+			DataManager.URL = server.Url;
+			Assert.Contains("grid/Item0/userName: \"Alice\"", bob.Do("tap PopupRanking.OnClickLocal") + bob.Do("tap PopupRanking.OnClickGlogal"));
 			// Closed within half a second, the ranking leaves the profile under it in focus.
 			bob.Do("tap PopupRanking.Close");
 			bob.Commands.Tap("PopupRanking.Show", null);
