@@ -12,7 +12,6 @@ public class PopupSelectItem : SingletonMono<PopupSelectItem> {
 	bool isShow;
 	
 	List<SynthesisItem> itemList = new List<SynthesisItem>();
-	IEnumerator ieSetItems;
 	
 	ItemInfo selectedItem;
 	
@@ -51,13 +50,11 @@ public class PopupSelectItem : SingletonMono<PopupSelectItem> {
 		
 		// An unfinished earlier fill is stopped and old entries are destroyed and the list cleared
 		// before the coroutine refills both, so stale entries never remain.
-		if (ieSetItems != null)
-			StopCoroutine(ieSetItems);
+		StopAllCoroutines();
 		Util.DestroyChild(grid.transform, false);
 		this.itemList.Clear();
 		
-		ieSetItems = coSetItems(itemList);
-		StartCoroutine(ieSetItems);
+		StartCoroutine(coSetItems(itemList));
 	}
 	
 	IEnumerator coSetItems(List<ItemInfo> itemList) {
