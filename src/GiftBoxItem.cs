@@ -113,7 +113,7 @@ public class GiftBoxItem : MonoBehaviour, iConnectResult
 
     public void OnClickItemInfo()
     {
-        if (this.giftInfo.itemID == ItemID.NONE)
+        if (this.giftInfo.itemID == ItemID.None)
             return;
 
         SingletonMono<ItemTooltip>.Instance.ShowTooltip(this.icon.transform.position, this.item, this, 1, 20);

@@ -99,7 +99,7 @@ public class HonorPointItem : MonoBehaviour
 
     public void OnClickItemInfo()
     {
-        if (this.item.itemID == ItemID.NONE)
+        if (this.item.itemID == ItemID.None)
             return;
 
         SingletonMono<ItemTooltip>.Instance.ShowTooltip(this.icon.transform.position, this.item, this, 1, 20);

@@ -744,12 +744,12 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 			else
 			{
 				// Equipping swaps items. SetItem returns whatever was worn before, and that item
-				// goes back into this slot. A Default id means nothing was worn, so the selection
+				// goes back into this slot. A None id means nothing was worn, so the selection
 				// is dropped.
 				ItemInfo newItemInfo = SingletonMono<PopupCharacter>.Instance.GetCurrentInventoryCharacter().SetItem(selectedSlot.GetItem());
 				selectedSlot.SetItem(newItemInfo);
 
-				if(newItemInfo.itemID == ItemID.Default)
+				if(newItemInfo.itemID == ItemID.None)
 				{
 					selectedSlot = null;
 				}
@@ -1292,14 +1292,14 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 	/// <summary>
 	/// Records the caller and the item for later button handlers, and sets up which buttons show.
 	/// Extract, delete and open are hidden and disabled first, and then only the one that fits the
-	/// item type is shown. A Default id disables every button.
+	/// item type is shown. A None id disables every button.
 	/// </summary>
 	public void UpdateMenuButton(object caller, ItemInfo itemInfo)
 	{
 		updateMenuCaller = caller;
 		selectedItemInfo = itemInfo;
 
-		if(itemInfo.itemID != ItemID.Default)
+		if(itemInfo.itemID != ItemID.None)
 		{
 			if(itemInfo.itemType == ItemType.Rune)
 			{

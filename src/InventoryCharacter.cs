@@ -225,7 +225,7 @@ public class InventoryCharacter : MonoBehaviour {
     {
         SetUnselectItems();
         // An empty item clears the selection and leaves nothing selected.
-        if(item.itemID != ItemID.ITEM_EMPTY)
+        if(item.itemID != ItemID.None)
         {
             var charItem = slotContainer.transform.Find("CharInventory" + item.equipmentType).gameObject.GetComponent<CharInventoryItem>();
             charItem.SetSelect(true);

@@ -35,7 +35,7 @@ public class InventoryItemSlot : MonoBehaviour {
         itemInfo = item;
         item.removeItemEvent += OnRemoveItemEvent;
 
-        if (item.itemID == ItemID.ITEM_EMPTY) {
+        if (item.itemID == ItemID.None) {
             SetEmpty(true);
         }
         else {

@@ -4,11 +4,7 @@
 /// </summary>
 public enum ItemID
 {
-	Default = 0,
-	None = Default,
-	none = Default,
-	NONE = Default,
-	ITEM_EMPTY = Default,
+	None = 0,
 
 	LightShoes1 = 1,
 	LightShoes2,

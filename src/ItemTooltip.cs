@@ -60,7 +60,7 @@ public class ItemTooltip : SingletonMono<ItemTooltip>
         panel.depth = layer;
 
         // An empty item closes the tooltip but still changes the panel depth and caller above.
-        if(itemInfo.itemID == ItemID.ITEM_EMPTY)
+        if(itemInfo.itemID == ItemID.None)
         {
             DisapearTooltip();
             return;

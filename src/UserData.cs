@@ -353,12 +353,12 @@ public class UserData
 			index = 0;
 
 			// Character inventory entries are pairs of item ID and level. index advances even for
-			// ItemID.none, so equipment slots keep their positions.
+			// ItemID.None, so equipment slots keep their positions.
 			for (int j = 0; j < data.Length - 1; )
 			{
 				ItemID itemID = (ItemID)int.Parse(data[j]);
 
-				if (itemID != ItemID.none)
+				if (itemID != ItemID.None)
 				{
 					this.characterDataList[i].itemInfo[index] = Singleton<ItemData>.Instance.GetItem(itemID);
 					this.characterDataList[i].itemInfo[index].level = int.Parse(data[j + 1]);

@@ -48,7 +48,7 @@ public class InventoryTests
 		Assert.Equal("Unmount", h.Show("Inventory.equipTitle"));
 		h.Do("tap Inventory.OnclickEquip");
 		Assert.Equal(ItemID.LightShoes1, Slot(0).itemID);
-		Assert.Equal(ItemID.Default, Harness.Get<CharInventoryItem>(0).GetItem().itemID);
+		Assert.Equal(ItemID.None, Harness.Get<CharInventoryItem>(0).GetItem().itemID);
 		Assert.Equal(stats, h.Show("InventoryCharacter.infoValue"));
 
 		h.Do("tap InventoryItemSlot#2.OnClickItem");
