@@ -33,7 +33,7 @@ public class HonorPointItem : MonoBehaviour
         this.icon.spriteName = item.sprite;
         this.needHonor = item.GetNeedHonorPoint();
         this.honor.text = Util.GetNumberFormat(this.needHonor);
-        if (item.itemType == ItemType.Potion)
+        if (item.itemType == ItemType.Equipment)
         {
             this.name.text = item.GetItemNameBBCode();
         }

@@ -76,7 +76,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 		for (int i = 0; i < Singleton<DataManager>.Instance.userData.gameInventoryDataList.Count; i++)
 		{			
 			ItemInfo newItemInfo = Singleton<DataManager>.Instance.userData.gameInventoryDataList[i];
-			if(newItemInfo.itemType == ItemType.Gear || newItemInfo.itemType == ItemType.Rune)
+			if(newItemInfo.itemType == ItemType.Equipment || newItemInfo.itemType == ItemType.Rune)
 			{
 				this.AddItem(newItemInfo);	
 			}
@@ -504,7 +504,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 				if(script.IsEmpty())
 					continue;
 
-				if(script.GetItem().itemType != ItemType.Gear)
+				if(script.GetItem().itemType != ItemType.Equipment)
 				{
 					script.SetSuitable(false);
 					continue;
@@ -690,7 +690,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 				{
 					if(script.IsEmpty() == false)
 					{
-						if(script.GetItem().itemType == ItemType.Gear || script.GetItem().itemType == ItemType.Rune)
+						if(script.GetItem().itemType == ItemType.Equipment || script.GetItem().itemType == ItemType.Rune)
 						{
 							// Gear and runes keep their own level, so a clone carries it across.
 							// Stackable items are rebuilt from the base item data, one AddItem per
@@ -1045,7 +1045,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 				// check item type
 				if(SingletonMono<PopupConfirmMagicExtract>.Instance.checkGear && SingletonMono<PopupConfirmMagicExtract>.Instance.checkRune)
 				{
-					if(script.GetItem().itemType != ItemType.Gear && script.GetItem().itemType != ItemType.Rune)
+					if(script.GetItem().itemType != ItemType.Equipment && script.GetItem().itemType != ItemType.Rune)
 					{
 						continue;
 					}
@@ -1053,7 +1053,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 				else if(SingletonMono<PopupConfirmMagicExtract>.Instance.checkGear == true && 
 				   SingletonMono<PopupConfirmMagicExtract>.Instance.checkRune == false)
 				{
-					if(script.GetItem().itemType != ItemType.Gear)
+					if(script.GetItem().itemType != ItemType.Equipment)
 					{
 						continue;
 					}
@@ -1362,7 +1362,7 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 			deleteButton.isEnabled = false;
 			openButton.isEnabled = false;
 
-			if(itemInfo.itemType == ItemType.Gear || itemInfo.itemType == ItemType.Rune)
+			if(itemInfo.itemType == ItemType.Equipment || itemInfo.itemType == ItemType.Rune)
 			{
 				upgradeButton.isEnabled = itemInfo.CanUpgrade();
 				extractMagicButton.gameObject.SetActive(true);

@@ -61,7 +61,7 @@ public class ItemInfo
 	/// </summary>
 	public void SetCount (int count)
 	{
-		if (itemType == ItemType.Equip || itemType == ItemType.Rune) {
+		if (itemType == ItemType.Equipment || itemType == ItemType.Rune) {
 			level = count;
 		} else {
 			this.count = count;
@@ -168,12 +168,12 @@ public class ItemInfo
 	}
 
 	/// <summary>
-	/// Equip items are never stackable here, and the total may equal maxStackCount but not exceed
+	/// Equipment items are never stackable here, and the total may equal maxStackCount but not exceed
 	/// it.
 	/// </summary>
 	public bool CanIncreaseItem (int amount)
 	{
-		if (itemType != ItemType.Equip && count + amount <= maxStackCount)
+		if (itemType != ItemType.Equipment && count + amount <= maxStackCount)
 			return true;
 
 		return false;
@@ -465,7 +465,7 @@ public class ItemInfo
 
 	public int GetNeedHonorPoint ()
 	{
-		if (itemType == ItemType.Equip) {
+		if (itemType == ItemType.Equipment) {
 
 			if (itemQuality == ItemQuality.Legend) {
 
@@ -504,7 +504,7 @@ public class ItemInfo
 	{
 		if (itemType == ItemType.Consumeable)
 			return Locale.Text (tooltip);
-		else if (itemType == ItemType.Equip || itemType == ItemType.Rune) {
+		else if (itemType == ItemType.Equipment || itemType == ItemType.Rune) {
 
 			string ret = string.Empty;
 			for (int i = 0; i < statAddList.Count; i++) {
@@ -567,7 +567,7 @@ public class ItemInfo
 
 	public string GetCountText ()
 	{
-		if (itemType == ItemType.Equip || itemType == ItemType.Rune)
+		if (itemType == ItemType.Equipment || itemType == ItemType.Rune)
 			return string.Format ("{0} {1}", level, Locale.Text ("lv"));
 		return string.Format ("{0} {1}", count, Locale.Text ("ea"));
 	}
@@ -599,14 +599,14 @@ public class ItemInfo
 
 	public int GetCount ()
 	{
-		if (itemType == ItemType.Equip || itemType == ItemType.Rune)
+		if (itemType == ItemType.Equipment || itemType == ItemType.Rune)
 			return level;
 		return count;
 	}
 
 	public int GetLevel ()
 	{
-		if (itemType == ItemType.Equip || itemType == ItemType.Rune)
+		if (itemType == ItemType.Equipment || itemType == ItemType.Rune)
 			return level;
 		return this.count;
 	}
@@ -762,12 +762,12 @@ public class ItemInfo
 	}
 
 	/// <summary>
-	/// Only Equip items can ever be equipped; equipment types not listed below are allowed for
+	/// Only Equipment items can ever be equipped; equipment types not listed below are allowed for
 	/// every character.
 	/// </summary>
 	public bool CanEquip (CharacterData data)
 	{
-		if (itemType == ItemType.Equip) {
+		if (itemType == ItemType.Equipment) {
 
 			if(equipmentType == EquipmentType.Shield)
 			{
