@@ -63,7 +63,7 @@ public class CharInventoryItem : MonoBehaviour {
 
 		// itemID 0 marks an empty slot, which hides the sprite and level and leaves the character
 		// data untouched.
-		if (this.itemInfo.itemID == 0) {
+		if (this.itemInfo.itemID == ItemID.None) {
 			if (itemSprite != null) {
 				this.itemSprite.gameObject.SetActive(false);
 			}
