@@ -778,8 +778,6 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 
 				if(SingletonMono<Inventory>.Instance.CheckCanAdd(item))
 				{
-					ItemID itemID = item.itemID;
-
 					AddItem(item.Clone());
 
 					((CharInventoryItem)updateMenuCaller).SetEmpty();

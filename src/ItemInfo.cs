@@ -45,9 +45,7 @@ public class ItemInfo
 	/// </summary>
 	public ItemInfo Clone ()
 	{
-		ItemInfo clone = new ItemInfo ();
-
-		clone = (ItemInfo)this.MemberwiseClone ();
+		ItemInfo clone = (ItemInfo)this.MemberwiseClone ();
         // Removing the original's own handler list from the copied delegate empties it, so the
         // clone starts with no removeItemEvent subscribers.
         clone.removeItemEvent -= this.removeItemEvent;

@@ -147,9 +147,6 @@ public class ItemTooltip : SingletonMono<ItemTooltip>
     /// </summary>
     private int GetTextHeight()
     {
-        // 제목 길이
-        float name = Util.GetTextLength(title.text) * 7;
-
         var str = content.text;
         int cnt = 0;
         while(true)
@@ -174,7 +171,6 @@ public class ItemTooltip : SingletonMono<ItemTooltip>
     /// </summary>
     private void SetTooltipPos(Vector3 pos, float offsetFactor)
     {
-        var orignPos = pos;
         TooltipDirection dir = TooltipDirection.Left;
 
         if(pos.x < -33.8f)
