@@ -387,10 +387,10 @@ public class Inventory : SingletonMono<Inventory>, iConnectResult
 				
 				ItemInfo item = script.GetItem();
 				
-				int itemType = (int)item.itemID;
+				int itemID = (int)item.itemID;
 				int itemLevel = item.GetLevel();
 				
-				code += itemType + "," + itemLevel + ",";
+				code += itemID + "," + itemLevel + ",";
 			}
 		}
 		

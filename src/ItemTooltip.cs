@@ -94,7 +94,7 @@ public class ItemTooltip : SingletonMono<ItemTooltip>
     private int GetTextWidth()
     {
         // 제목 길이
-        float name = Util.GetTextLength(title.text) * 7;
+        float titleWidth = Util.GetTextLength(title.text) * 7;
 
         // 컨텐트의 문장중 가장 긴 문장
         var str = content.text;
@@ -132,9 +132,9 @@ public class ItemTooltip : SingletonMono<ItemTooltip>
 
         float length2 = contentWidth * 7;
 
-        if(name > length2)
+        if(titleWidth > length2)
         {
-            return Mathf.RoundToInt(name);
+            return Mathf.RoundToInt(titleWidth);
         }
         else
         {

@@ -156,9 +156,9 @@ public partial class RuneInventory : SingletonMono<RuneInventory>
 			if (!component.IsEmpty())
 			{
 				ItemInfo item = component.GetItem();
-				int num = (int)item.itemID;
+				int itemID = (int)item.itemID;
 				int level = item.GetLevel();
-				text = text + num + "," + level + ",";
+				text = text + itemID + "," + level + ",";
 			}
 		}
 		return text;
@@ -281,19 +281,19 @@ public partial class RuneInventory : SingletonMono<RuneInventory>
 		{
 			GameObject gameObject = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
 			RuneItemSlot component = gameObject.GetComponent<RuneItemSlot>();
-			bool flag = false;
+			bool exclude = false;
 			if (excludeSlots != null)
 			{
 				for (int j = 0; j < excludeSlots.Count; j++)
 				{
 					if (excludeSlots[j] == component)
 					{
-						flag = true;
+						exclude = true;
 						break;
 					}
 				}
 			}
-			if (!flag && component.IsEmpty())
+			if (!exclude && component.IsEmpty())
 			{
 				return component;
 			}
