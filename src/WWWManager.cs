@@ -1002,7 +1002,7 @@ public class WWWManager : SingletonMono<WWWManager> {
         if (www.error == null) {
             JsonData json = JsonMapper.ToObject(www.text);
             if (json.Count > 0) {
-                List<AccountInfo> messageList = new List<AccountInfo>();
+                List<AccountInfo> accountList = new List<AccountInfo>();
                 var count = int.Parse(ToData(json["Count"].ToString()));
                 for (int i = 0; i < count; i++) {
                     AccountInfo data    = new AccountInfo();
@@ -1013,10 +1013,10 @@ public class WWWManager : SingletonMono<WWWManager> {
                     data.PvP5Power      = long.Parse(ToData(json[i]["PvP5Power"].ToString()));
                     data.PvP8Power      = long.Parse(ToData(json[i]["PvP8Power"].ToString()));
 
-                    messageList.Add(data);
+                    accountList.Add(data);
                 }
                 if (callback) {
-                    SingletonMono<PopupMyAccountList>.Instance.LoadAccountListEvent(messageList);
+                    SingletonMono<PopupMyAccountList>.Instance.LoadAccountListEvent(accountList);
                 }
             }
         }
@@ -1302,10 +1302,10 @@ public class WWWManager : SingletonMono<WWWManager> {
     }
 
     public void WriteMessage(SendMessageInfo msg) {
-        StartCoroutine(coWM(msg));
+        StartCoroutine(coWriteMessage(msg));
     }
 
-    IEnumerator coWM(SendMessageInfo msg) {
+    IEnumerator coWriteMessage(SendMessageInfo msg) {
         WWWForm form = new WWWForm();
         AddField(form, "Mode",          "SendMessage");
         AddField(form, "Server",        DataManager.server.ToString());
