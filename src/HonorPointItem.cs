@@ -54,9 +54,9 @@ public class HonorPointItem : MonoBehaviour
         SingletonMono<UIManager>.Instance.ShowConfirmPopup(ConfirmPopupType.Buy);
     }
 
-    public void OnConfirmToBuy(bool b)
+    public void OnConfirmToBuy(bool confirm)
     {
-        if (b)
+        if (confirm)
         {
             // Cost and inventory space are checked again at confirm time, because the balance may
             // have changed while the popup was open.

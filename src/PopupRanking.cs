@@ -243,7 +243,7 @@ public class PopupRanking : SingletonMono<PopupRanking>
         int lastNewLadderSeason  = DataManager.Instance.newLadderSeason - 1;
         string lastNewSeasonNewbieLadder = Locale.Text("Previous Newbie Ladder Ranking");
         int lastEventLadderSeason = DataManager.Instance.eventLadderSeason - 1;
-        string lastEventSeasonNewbieLadder = Locale.Text("Previous Event Ladder Ranking");
+        string lastEventSeasonLadder = Locale.Text("Previous Event Ladder Ranking");
 
         // Entries are told apart by comparing localized text, so each item label must match these
         // Locale.Text keys exactly.
@@ -251,7 +251,7 @@ public class PopupRanking : SingletonMono<PopupRanking>
             WWWManager.Instance.ShowRankingList(GetPvPType(), country, lastLadderSeason);
         else if (popupRanking.value == lastNewSeasonNewbieLadder)
             WWWManager.Instance.ShowRankingList(GetPvPType(), country, lastNewLadderSeason);
-        else if (popupRanking.value == lastEventSeasonNewbieLadder)
+        else if (popupRanking.value == lastEventSeasonLadder)
             WWWManager.Instance.ShowRankingList(GetPvPType(), country, lastEventLadderSeason);
         else
             WWWManager.Instance.ShowRankingList(GetPvPType(), country, 0);

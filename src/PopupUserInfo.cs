@@ -163,12 +163,12 @@ public class PopupUserInfo : SingletonMono<PopupUserInfo>
 		                               userData.GetDropRateString( ItemQuality.Epic ),
 		                               userData.GetDropRateString( ItemQuality.Legend ) );
         
-        // bNew stays true only when the user has no runes, which keeps the empty-rune notice
+        // noRunes stays true only when the user has no runes, which keeps the empty-rune notice
         // visible and skips the closing slot.
-        bool bNew = true;
+        bool noRunes = true;
         for (int i = 0; i < userData.gameRuneInventoryDataList.Count; i++)
         {
-            bNew = false;
+            noRunes = false;
             GameObject runeObject = Util.CreateGameObject(GamePrefabType.UI, "RuneSlot");
             runeObject.transform.parent = runeGrid.transform;
             runeObject.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -181,7 +181,7 @@ public class PopupUserInfo : SingletonMono<PopupUserInfo>
             runeGrid.Reposition();
         }
 
-        if (!bNew)
+        if (!noRunes)
         {
             emptyRuneSlot.gameObject.SetActive(false);       
             
