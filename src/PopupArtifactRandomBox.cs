@@ -37,7 +37,7 @@ public class PopupArtifactRandomBox : SingletonMono<PopupArtifactRandomBox> {
 			go.transform.localPosition = Vector3.zero;
 			go.name = "Item" + i;
 			// Layer 8 is assigned to every row.
-			go.layer = 8;
+			go.layer = (int)LayerType.Popup;
 			var item = go.GetComponent<RandomItemInfo>();
 			item.SetData(list[i]);
 			grid.Reposition();

@@ -34,7 +34,7 @@ public class PopupEpicRandomBox : SingletonMono<PopupEpicRandomBox>
             go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             go.transform.localPosition = Vector3.zero;
             go.name = "Item" + i;
-            go.layer = 8;
+            go.layer = (int)LayerType.Popup;
 
             RandomItemInfo item = go.GetComponent<RandomItemInfo>();
             item.SetData(list[i]);

@@ -77,7 +77,7 @@ public class PopupGiftBox : SingletonMono<PopupGiftBox>
             go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             go.transform.localPosition = Vector3.zero;
             go.name = "Item" + i;
-            go.layer = 8;
+            go.layer = (int)LayerType.Popup;
 
             GiftBoxItem item = go.GetComponent<GiftBoxItem>();
             item.SetData(list[i]);

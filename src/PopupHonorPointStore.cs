@@ -76,7 +76,7 @@ public class PopupHonorPointStore : SingletonMono<PopupHonorPointStore>
             go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             go.transform.localPosition = Vector3.zero;
             go.name = "Item" + i;
-            go.layer = 8;
+            go.layer = (int)LayerType.Popup;
 
             HonorPointItem item = go.GetComponent<HonorPointItem>();
             item.SetItem(itemList[i]);

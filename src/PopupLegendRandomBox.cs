@@ -33,7 +33,7 @@ public class PopupLegendRandomBox : SingletonMono<PopupLegendRandomBox>
             go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             go.transform.localPosition = Vector3.zero;
             go.name = "Item" + i;
-            go.layer = 8;
+            go.layer = (int)LayerType.Popup;
 
             RandomItemInfo item = go.GetComponent<RandomItemInfo>();
             item.SetData(list[i]);
@@ -54,7 +54,7 @@ public class PopupLegendRandomBox : SingletonMono<PopupLegendRandomBox>
             // Names restart at Item0 here, but they live under a separate grid, so they do not
             // collide.
             go.name = "Item" + i;
-            go.layer = 8;
+            go.layer = (int)LayerType.Popup;
 
             RandomItemInfo item = go.GetComponent<RandomItemInfo>();
             item.SetData(list[i]);

@@ -80,7 +80,7 @@ public class PopupMessageBox : SingletonMono<PopupMessageBox>
             go.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             go.transform.localPosition = Vector3.zero;
             go.name = "Item" + i;
-            go.layer = 8;
+            go.layer = (int)LayerType.Popup;
 
             MessageBoxItem item = go.GetComponent<MessageBoxItem>();
             item.SetData(list[i]);

@@ -95,7 +95,7 @@ public class PopupMyAccountList : SingletonMono<PopupMyAccountList>
             go.transform.localPosition = Vector3.zero;
             go.name = "Item" + i;
             // Layer 8 is set directly on each row to match its siblings.
-            go.layer = 8;
+            go.layer = (int)LayerType.Popup;
 
             var item = go.GetComponent<MyAccountItem>();
             item.SetData(list[i]);

@@ -86,7 +86,7 @@ public class PopupPvPLog : SingletonMono<PopupPvPLog>
             go.transform.localScale = new Vector3(1f, 1f, 1f);
             go.transform.localPosition = Vector3.zero;
             go.name = "Item" + i;
-            go.layer = 8;
+            go.layer = (int)LayerType.Popup;
 
             var item = go.GetComponent<PvPLogItem>();
             item.SetData(list[i]);

@@ -408,7 +408,7 @@ public class PopupRanking : SingletonMono<PopupRanking>
             go.transform.localScale = new Vector3(1f, 1f, 1f);
             go.transform.localPosition = Vector3.zero;
             go.name = "Item" + i;
-            go.layer = 8;
+            go.layer = (int)LayerType.Popup;
 
             var item = go.GetComponent<RankingItem>();
             // Each row gets the type and scope the list was requested for.

@@ -174,7 +174,7 @@ public class PopupUserInfo : SingletonMono<PopupUserInfo>
             runeObject.transform.localScale = new Vector3(1f, 1f, 1f);
             runeObject.transform.localPosition = Vector3.zero;
             runeObject.name = "RuneItem" + i;
-            runeObject.layer = 8;
+            runeObject.layer = (int)LayerType.Popup;
 
             RuneItemSlot runeItemSlot = runeObject.GetComponent<RuneItemSlot>();
             runeItemSlot.SetItem(userData.gameRuneInventoryDataList[i], true);
@@ -190,7 +190,7 @@ public class PopupUserInfo : SingletonMono<PopupUserInfo>
             runeObject.transform.localScale = new Vector3(1f, 1f, 1f);
             runeObject.transform.localPosition = Vector3.zero;
             runeObject.name = "RuneSlotLast";
-            runeObject.layer = 8;
+            runeObject.layer = (int)LayerType.Popup;
         }
         runeGrid.Reposition();
 
@@ -201,7 +201,7 @@ public class PopupUserInfo : SingletonMono<PopupUserInfo>
 			itemObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			itemObject.transform.localPosition = Vector3.zero;
 			itemObject.name = "Item" + i;
-            itemObject.layer = 8;
+            itemObject.layer = (int)LayerType.Popup;
 
             UserCharacterItem userCharacterItem = itemObject.GetComponent<UserCharacterItem>();
 			userCharacterItem.SetData( userData.characterDataList[i] );
