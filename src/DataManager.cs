@@ -958,7 +958,7 @@ public class DataManager : Singleton<DataManager>
 	{
 		if (at == AssetType.Gold)
 		{
-			long jewel = Util.ToLong((float)amount / (float)goldPerJewel);
+			long jewel = Util.ToLong((float)amount / goldPerJewel);
 			return jewel;
 		}
 		else

@@ -116,7 +116,7 @@ public class GPGSManager : SingletonMono<GPGSManager> {
 		// These boards get the passed score directly; the others send a local counter that goes up
 		// by one per call.
 		if (bt == BoardType.BattlePower || bt == BoardType.StageClear1) {
-			Social.ReportScore ((long)score, sBoard, delegate(bool success) {});
+			Social.ReportScore (score, sBoard, delegate(bool success) {});
 		} else {
 			// Zero means the counter is not seeded. If the player appears in the loaded scores, it
 			// is set to the player's loaded score + 1; otherwise to the passed score.
