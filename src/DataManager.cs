@@ -134,12 +134,10 @@ public class DataManager : Singleton<DataManager>
 	{
 		if (GameManager.Instance.stage - 1 < 15)
 		{
-			long needToReviveCount = GameManager.Instance.stage * 2;
-			return needToReviveCount;
+			return GameManager.Instance.stage * 2;
 		}
 
-		long needToRevive  = needToReviveJewel + Util.ToLong(Mathf.Pow((GameManager.Instance.stage - 1), 1.4f) * 5);
-		return needToRevive;
+		return needToReviveJewel + Util.ToLong(Mathf.Pow((GameManager.Instance.stage - 1), 1.4f) * 5);
 	}
 
 	public static int GetBonusBattlePower(int stage)
@@ -958,13 +956,11 @@ public class DataManager : Singleton<DataManager>
 	{
 		if (at == AssetType.Gold)
 		{
-			long jewel = Util.ToLong((float)amount / goldPerJewel);
-			return jewel;
+			return Util.ToLong((float)amount / goldPerJewel);
 		}
 		else
 		{
-			long amountByHeart = amount * heartPerJewel;
-			return amountByHeart;
+			return amount * heartPerJewel;
 		}
 	}
 
