@@ -41,7 +41,7 @@ public class Skill {
 	/// In PvP the isAlly flag is passed on. Outside PvP, Team1 uses the skill, while other teams
 	/// only reset this skill's readiness and cooldown.
 	/// </summary>
-	public void UseKill(Unit unit, Skill skill, bool isAlly = true)
+	public void UseSkill(Unit unit, Skill skill, bool isAlly = true)
 	{
 		if (SingletonMono<GameManager>.Instance.isPvPMode) {
 			DataManager.Instance.UseSkill (unit, skill, isAlly);

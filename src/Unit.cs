@@ -355,7 +355,7 @@ public abstract class Unit : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stage enemy skills charge on the Skill itself; Skill.UseKill resets them.
+	/// Stage enemy skills charge on the Skill itself; Skill.UseSkill resets them.
 	/// </summary>
 	void UpdateStageSkillCoolTime(float deltaTime)
 	{
@@ -469,7 +469,7 @@ public abstract class Unit : MonoBehaviour
 		if (skill.needMoveToUseSkill && IsInReach(target) == false)
 			return false;
 
-		skill.UseKill(this, skill, IsAllyData());
+		skill.UseSkill(this, skill, IsAllyData());
 
 		List<Unit> targets = GetSkillTargets(skill);
 		for (int i = 0; i < targets.Count; i++)
