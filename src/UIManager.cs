@@ -1116,7 +1116,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 			}
 		}
 
-		var unitClass = UnitManager.Instance.GetUnitType(unitID, UnitTeam.Ally);
+		var unitClass = UnitManager.Instance.GetUnitClass(unitID, UnitTeam.Ally);
 
 		// Warriors and ranged units upgrade Attack, all other classes SpellPower. The third button
 		// becomes Defence, Haste or Cooltime by class.

@@ -153,7 +153,7 @@ public abstract class Unit : MonoBehaviour
 
 		stageSkillList.Clear();
 		stageSkillValue.Clear();
-		List<SkillType> skillTypes = SkillManager.GetSkillList(UnitManager.GetUnitType(this), unitType, true);
+		List<SkillType> skillTypes = SkillManager.GetSkillList(UnitManager.GetUnitClass(this), unitType, true);
 		for (int i = 0; i < skillTypes.Count; i++)
 		{
 			Skill skill = SkillManager.GetSkill(skillTypes[i]);

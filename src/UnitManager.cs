@@ -1112,7 +1112,7 @@ public class UnitManager : SingletonMono<UnitManager>
     /// Returns the class of the first unit on the given team with this ID. If there is no such
     /// unit, it falls back to Melee.
     /// </summary>
-    public UnitClass GetUnitType(UnitID ui, UnitTeam ut)
+    public UnitClass GetUnitClass(UnitID ui, UnitTeam ut)
     {
         List<Unit> units;
         if (ut == UnitTeam.Ally)
@@ -1136,7 +1136,7 @@ public class UnitManager : SingletonMono<UnitManager>
         return UnitClass.Melee;
     }
 
-    public static UnitClass GetUnitType(Unit unit)
+    public static UnitClass GetUnitClass(Unit unit)
     {
         if (unit is Melee)
             return UnitClass.Melee;
