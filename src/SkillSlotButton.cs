@@ -151,10 +151,10 @@ public class SkillSlotButton : MonoBehaviour
 	{
 		if (!isReserved && !(base.gameObject == null))
 		{
-			Camera component = SingletonMono<UIManager>.Instance.uiCamera.GetComponent<Camera>();
-			BoxCollider component2 = base.gameObject.GetComponent<BoxCollider>();
-			Vector2 vector = component.ScreenToWorldPoint(touchPos);
-			if (component2.bounds.Contains(vector))
+			Camera uiCamera = SingletonMono<UIManager>.Instance.uiCamera.GetComponent<Camera>();
+			BoxCollider slotCollider = base.gameObject.GetComponent<BoxCollider>();
+			Vector2 worldPos = uiCamera.ScreenToWorldPoint(touchPos);
+			if (slotCollider.bounds.Contains(worldPos))
 			{
 				skillData.SetInverseAutoCast();
 			}

@@ -54,8 +54,8 @@ public class UnitItem : MonoBehaviour
 		SingletonMono<UIManager>.Instance.SetUICameraEventMask(LayerType.Popup);
 		Util.SetLayer(GameObject.Find("UI Root").transform, LayerType.UI);
 
-		GameObject arenaPopup = GameObject.Find("/UI Root/Popup/PopupUnit");
-		Util.SetLayer(arenaPopup.transform, LayerType.Popup);
+		GameObject unitPopup = GameObject.Find("/UI Root/Popup/PopupUnit");
+		Util.SetLayer(unitPopup.transform, LayerType.Popup);
 	}
 
 	public void OnClickSetFormation()

@@ -43,8 +43,8 @@ public class UnitPopup : SingletonMono<UnitPopup>
 
 		for(int i=0; i<hits.Length; ++i)
 		{
-			UIDragScrollView component = hits[i].transform.GetComponent<UIDragScrollView>();
-			if(component != null)
+			UIDragScrollView dragScrollView = hits[i].transform.GetComponent<UIDragScrollView>();
+			if(dragScrollView != null)
 			{
 				string name = hits[i].transform.name;
 				// The slot index is read from the last character of the hit object's name, so this
