@@ -31,7 +31,7 @@ public class CharacterData
     /// It is indexed by StatType. The refund and reset code only touches the first 9 of these 10
     /// entries.
     /// </summary>
-    public int[]            UpgradeLevel = new int[10];
+    public int[]            UpgradeLevel = new int[Global.MAX_STAT_DATA];
     public ItemInfo[]       itemInfo;
     public UnitClass        unitClass;
     public UnitType         unitType;

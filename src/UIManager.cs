@@ -1408,7 +1408,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 			var curPopup = popup.gameObject.transform.Find("Popup");
 			// Only popups whose inner "Popup" child is on layer 8 count as active. At most one is
 			// closed per call.
-			if(curPopup.gameObject.layer == 8)
+			if(curPopup.gameObject.layer == (int)LayerType.Popup)
 			{
 				UIManager.Instance.PopupAnimation(curPopup.gameObject, PopupAnimationType.Close);
 				break;
@@ -1424,7 +1424,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 				continue;
 			
 			var curPopup = popup.gameObject.transform.Find("Popup");
-			if(curPopup.gameObject.layer == 8)
+			if(curPopup.gameObject.layer == (int)LayerType.Popup)
 			{
 				return true;
 			}
