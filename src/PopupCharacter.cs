@@ -176,7 +176,6 @@ public class PopupCharacter : SingletonMono<PopupCharacter>
 
         for (int i = 0; i < inventoryCharacterList.Count; i++)
         {
-            InventoryCharacter invenChar = inventoryCharacterList[i];
             if (i == selectedIndex)
             {
                 if (i > 0) btnPrev.gameObject.SetActive(true);

@@ -54,7 +54,7 @@ public class SkillItemButton : MonoBehaviour
 			Singleton<DataManager>.Instance.ConsumeAsset(AssetType.Jewel, GetNeedAmount());
 			// Repeat rate speeds up with hold time: at frame 250 it is 10 - round(5) = 5 frames,
 			// and never drops below 2.
-			clickVelocity = Mathf.Clamp(10 - Mathf.RoundToInt(10f * ((float)frameCount / 50f * 0.1f)), 2, 10);
+			clickVelocity = Mathf.Clamp(10 - Mathf.RoundToInt(10f * (frameCount / 50f * 0.1f)), 2, 10);
 			skillData.IncreaseLevel();
 			UpdateItem();
 			SingletonMono<UIManager>.Instance.UpdateAssetText();

@@ -149,7 +149,6 @@ public class UnitManager : SingletonMono<UnitManager>
     public float GetBossPower()
     {
         long stage = SingletonMono<GameManager>.Instance.GetCurrentStage();
-        int stageIndex = SingletonMono<GameManager>.Instance.clearedStageCount;
         if (stage < 50)
         {
             if (IsBossStage())
