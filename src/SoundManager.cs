@@ -40,7 +40,7 @@ public class SoundManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Indexes the clips by name. The clips are blank one-second placeholders (no audio assets here).
+	/// Indexes the clips by name. The clips are blank one-second placeholders.
 	/// </summary>
 	public void SetSoundList()
 	{
