@@ -153,7 +153,7 @@ public abstract class Unit : MonoBehaviour
 
 		stageSkillList.Clear();
 		stageSkillValue.Clear();
-		List<SkillType> skillTypes = SkillManager.GetSkillList(UnitManager.GetUnitType(this), unitType, true);
+		List<SkillType> skillTypes = SkillManager.GetSkillList(UnitManager.GetUnitClass(this), unitType, true);
 		for (int i = 0; i < skillTypes.Count; i++)
 		{
 			Skill skill = SkillManager.GetSkill(skillTypes[i]);
@@ -355,7 +355,7 @@ public abstract class Unit : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stage enemy skills charge on the Skill itself; Skill.UseKill resets them.
+	/// Stage enemy skills charge on the Skill itself; Skill.UseSkill resets them.
 	/// </summary>
 	void UpdateStageSkillCoolTime(float deltaTime)
 	{
@@ -469,7 +469,7 @@ public abstract class Unit : MonoBehaviour
 		if (skill.needMoveToUseSkill && IsInReach(target) == false)
 			return false;
 
-		skill.UseKill(this, skill, IsAllyData());
+		skill.UseSkill(this, skill, IsAllyData());
 
 		List<Unit> targets = GetSkillTargets(skill);
 		for (int i = 0; i < targets.Count; i++)
