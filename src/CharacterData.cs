@@ -159,7 +159,7 @@ public class CharacterData
         {
             SlotData data = Singleton<DataManager>.Instance.GetCharacterSlotData(i, true);
 
-            if (data.allocatedUnitID == UnitID.None)
+            if (data.allocatedUnitID == UnitID.NONE)
             {
                 continue;
             }

@@ -1,10 +1,6 @@
-/// <summary>
-/// GameExit is another name for Quit.
-/// </summary>
 public enum ConfirmPopupType
 {
 	Quit = 0,
-	GameExit = Quit,
 	Buy,
 	AllocateUnit,
 	UnallocateUnit,

@@ -365,7 +365,7 @@ public class GameManager : SingletonMono<GameManager> {
 	{
 		// Removes itself when the popup closes, so the battle unpauses once.
 		ConfirmPopup.closePopupEvent += OnClosePopupEvent;
-		SingletonMono<UIManager>.Instance.ShowConfirmPopup (ConfirmPopupType.GameExit);
+		SingletonMono<UIManager>.Instance.ShowConfirmPopup (ConfirmPopupType.Quit);
 	}
 
 	void OnClosePopupEvent()
@@ -431,7 +431,7 @@ public class GameManager : SingletonMono<GameManager> {
 		GameObject frame = SingletonMono<UIManager>.Instance.pvpContainer.transform.Find ("Back").gameObject;
 		GameObject popup = SingletonMono<UIManager>.Instance.pvpContainer.transform.Find ("Popup3").gameObject;
 		tk2dTextMesh title = popup.transform.Find ("Title").gameObject.GetComponent<tk2dTextMesh>();
-		if (winnerTeam == UnitTeam.Team1) {
+		if (winnerTeam == UnitTeam.Ally) {
 			SingletonMono<WWWManager>.Instance.SendPvPResultWin ();
 			SoundManager.instance.playSound ("victory", 1f);
 			title.text = "PvP Win!";
@@ -442,7 +442,7 @@ public class GameManager : SingletonMono<GameManager> {
 			} else if (SingletonMono<GameManager>.Instance.pvpType == PvPType.PVP8) {
 				reason = AssetGainReason.PvP8Win;
 			}
-			// Only Team1 wins give jewels; the reason stays PvP3Win unless the type is PVP5 or
+			// Only the ally team's wins give jewels; the reason stays PvP3Win unless the type is PVP5 or
 			// PVP8.
 			DataManager.Instance.IncreaseAsset (AssetType.Jewel, DataManager.GetJewelForPvPWin (SingletonMono<GameManager>.Instance.pvpType), reason);
 

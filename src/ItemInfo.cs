@@ -776,7 +776,7 @@ public class ItemInfo
 			}
 			else if(equipmentType == EquipmentType.Weapon)
 			{
-				if(data.unitClass == UnitClass.Meele)
+				if(data.unitClass == UnitClass.Melee)
 				{
 					if(weaponType == WeaponType.Sword)
 						return true;
@@ -805,7 +805,7 @@ public class ItemInfo
 			        equipmentType == EquipmentType.Helmet || 
 			        equipmentType == EquipmentType.Leg)
 			{
-				if(data.unitClass == UnitClass.Meele)
+				if(data.unitClass == UnitClass.Melee)
 				{
 					return true;
 				}

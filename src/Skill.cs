@@ -38,14 +38,14 @@ public class Skill {
 	}
 
 	/// <summary>
-	/// In PvP the isAlly flag is passed on. Outside PvP, Team1 uses the skill, while other teams
+	/// In PvP the isAlly flag is passed on. Outside PvP, the ally team uses the skill, while other teams
 	/// only reset this skill's readiness and cooldown.
 	/// </summary>
 	public void UseSkill(Unit unit, Skill skill, bool isAlly = true)
 	{
 		if (SingletonMono<GameManager>.Instance.isPvPMode) {
 			DataManager.Instance.UseSkill (unit, skill, isAlly);
-		} else if (unit.unitTeam == UnitTeam.Team1) {
+		} else if (unit.unitTeam == UnitTeam.Ally) {
 			DataManager.Instance.UseSkill (unit, skill);
 		} else {
 			// This resets this instance, not the skill argument.

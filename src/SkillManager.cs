@@ -319,7 +319,7 @@ public class SkillManager : SingletonMono<SkillManager> {
     public static List<SkillType> GetSkillList(UnitClass unitClass, UnitType unitType, bool applyStageLevel = false) {
         var skillList = new List<SkillType>();
 
-        if(unitClass == UnitClass.Warrior) {
+        if(unitClass == UnitClass.Melee) {
             // Warrior monsters get no skills at all.
             if(unitType == UnitType.Monster) {
                 // nothing to do

@@ -1120,7 +1120,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 
 		// Warriors and ranged units upgrade Attack, all other classes SpellPower. The third button
 		// becomes Defence, Haste or Cooltime by class.
-		if (unitClass == UnitClass.Warrior || unitClass == UnitClass.Range) {
+		if (unitClass == UnitClass.Melee || unitClass == UnitClass.Range) {
 			statUpgradeButtons[0].upgradeType = StatType.Attack;
 		} else {
 			statUpgradeButtons[0].upgradeType = StatType.SpellPower;
@@ -1129,7 +1129,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 		statUpgradeButtons[0].UpdateLabel(true);
 		statUpgradeButtons[0].UpdateIcon();
 
-		if (unitClass == UnitClass.Warrior) {
+		if (unitClass == UnitClass.Melee) {
 			statUpgradeButtons[2].upgradeType = StatType.Defence;
 		} else if (unitClass == UnitClass.Range) {
 			statUpgradeButtons[2].upgradeType = StatType.Haste;

@@ -1,11 +1,6 @@
-/// <summary>
-/// Warrior, Melee and Meele are one class.
-/// </summary>
 public enum UnitClass
 {
-	Warrior = 0,
-	Melee = Warrior,
-	Meele = Warrior,
+	Melee = 0,
 	Mage = 1,
 	Range = 2,
 }

@@ -6,8 +6,6 @@
 public enum UnitID
 {
 	NONE = 0,
-	None = NONE,
-	none = NONE,
 
 	CLASHER = 1,
 	GLIDER = 2,

@@ -133,7 +133,7 @@ public class UpgradeButton : MonoBehaviour
 		switch(upgradeType)
 		{
 		case StatType.Attack :
-			if(Singleton<DataManager>.Instance.GetCharacterData().unitClass == UnitClass.Warrior)
+			if(Singleton<DataManager>.Instance.GetCharacterData().unitClass == UnitClass.Melee)
 				return "Heavy Sword1_4";
 			else
 				return "Windshot";

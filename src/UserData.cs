@@ -471,7 +471,7 @@ public class UserData
 		{
 			UnitID unitID = characterSlot[index].allocatedUnitID;		// 슬롯별로 할당되어있는 캐릭터의 ID
 			
-			if (unitID == UnitID.none) {
+			if (unitID == UnitID.NONE) {
 				continue;
 			}
 
