@@ -82,11 +82,11 @@ public class PopupUpgrade : SingletonMono<PopupUpgrade>
 	void Update()
 	{
 
-		// Forced every frame so these buttons stay on layer 8 even after other code relayers the
+		// Forced every frame so these buttons stay on the popup layer even after other code relayers the
 		// popup tree.
-		addButton.gameObject.layer = 8;
-		subButton.gameObject.layer = 8;
-		closeButton.gameObject.layer = 8;
+		addButton.gameObject.layer = (int)LayerType.Popup;
+		subButton.gameObject.layer = (int)LayerType.Popup;
+		closeButton.gameObject.layer = (int)LayerType.Popup;
 	}
 
 	/// <summary>
