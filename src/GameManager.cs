@@ -72,7 +72,7 @@ public class GameManager : SingletonMono<GameManager> {
         SingletonMono<UIManager>.Instance.stageText.text = stage.ToString();
 
 		SingletonMono<UIManager>.Instance.Init ();
-		// Starts the BGM at zero volume; it plays again at 0.5 volume only when music is on.
+		// Plays the BGM at once at full volume, then again after 3 s at half volume; both only when music is on.
 		SoundManager.instance.PlayBGM (0f, 1f);
 
 		if (DataManager.Instance.soundOn) {

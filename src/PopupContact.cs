@@ -22,7 +22,7 @@ public class PopupContact : SingletonMono<PopupContact>
     private bool isShow;
 	
 	/// <summary>
-	/// Per the original note, on Japanese the drop-down labels must keep being set to resize freely
+	/// As the note below says, on Japanese the drop-down labels must keep being set to resize freely
 	/// every frame, or their layout breaks.
 	/// </summary>
 	void Update()
