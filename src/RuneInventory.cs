@@ -48,16 +48,16 @@ public partial class RuneInventory : SingletonMono<RuneInventory>
 		{
 			UnityEngine.Object.DestroyObject(expandButton);
 		}
-		UIGrid component = inventoryGrid.GetComponent<UIGrid>();
-		GameObject gameObject = Util.CreateGameObject(GamePrefabType.UI, "RuneSlot");
-		gameObject.transform.parent = inventoryGrid.transform;
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject.transform.localPosition = Vector3.zero;
+		UIGrid grid = inventoryGrid.GetComponent<UIGrid>();
+		GameObject runeSlot = Util.CreateGameObject(GamePrefabType.UI, "RuneSlot");
+		runeSlot.transform.parent = inventoryGrid.transform;
+		runeSlot.transform.localScale = new Vector3(1f, 1f, 1f);
+		runeSlot.transform.localPosition = Vector3.zero;
 		// The name uses the count before the increment below, giving RuneSlotCol0, RuneSlotCol1,
 		// ... in order; every lookup by name depends on this.
-		gameObject.name = "RuneSlotCol" + GetSlotCount();
+		runeSlot.name = "RuneSlotCol" + GetSlotCount();
 		addSlotCount++;
-		component.Reposition();
+		grid.Reposition();
 		expandAmount.text = GetJewelAmountForSlotExpand().ToString();
 	}
 
@@ -144,24 +144,24 @@ public partial class RuneInventory : SingletonMono<RuneInventory>
 	/// </summary>
 	public string GetEncodeData()
 	{
-		string text = string.Empty;
+		string code = string.Empty;
 		if (!isInited)
 		{
-			return text;
+			return code;
 		}
 		for (int i = 0; i < GetSlotCount(); i++)
 		{
-			GameObject gameObject = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
-			RuneItemSlot component = gameObject.GetComponent<RuneItemSlot>();
-			if (!component.IsEmpty())
+			GameObject runeSlot = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
+			RuneItemSlot script = runeSlot.GetComponent<RuneItemSlot>();
+			if (!script.IsEmpty())
 			{
-				ItemInfo item = component.GetItem();
+				ItemInfo item = script.GetItem();
 				int itemID = (int)item.itemID;
 				int level = item.GetLevel();
-				text = text + itemID + "," + level + ",";
+				code = code + itemID + "," + level + ",";
 			}
 		}
-		return text;
+		return code;
 	}
 
 	public System.Collections.Generic.List<ItemInfo> GetItemList()
@@ -169,11 +169,11 @@ public partial class RuneInventory : SingletonMono<RuneInventory>
 		System.Collections.Generic.List<ItemInfo> list = new System.Collections.Generic.List<ItemInfo>();
 		for (int i = 0; i < GetSlotCount(); i++)
 		{
-			GameObject gameObject = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
-			RuneItemSlot component = gameObject.GetComponent<RuneItemSlot>();
-			if (!component.IsEmpty())
+			GameObject runeSlot = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
+			RuneItemSlot script = runeSlot.GetComponent<RuneItemSlot>();
+			if (!script.IsEmpty())
 			{
-				list.Add(component.GetItem());
+				list.Add(script.GetItem());
 			}
 		}
 		return list;
@@ -192,9 +192,9 @@ public partial class RuneInventory : SingletonMono<RuneInventory>
 	{
 		for (int i = 0; i < GetSlotCount(); i++)
 		{
-			GameObject gameObject = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
-			RuneItemSlot component = gameObject.GetComponent<RuneItemSlot>();
-			component.SetSelect(false);
+			GameObject runeSlot = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
+			RuneItemSlot script = runeSlot.GetComponent<RuneItemSlot>();
+			script.SetSelect(false);
 		}
 	}
 
@@ -261,11 +261,11 @@ public partial class RuneInventory : SingletonMono<RuneInventory>
 		}
 		for (int i = 0; i < GetSlotCount(); i++)
 		{
-			GameObject gameObject = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
-			RuneItemSlot component = gameObject.GetComponent<RuneItemSlot>();
-			if (!(component.GetItem() == null) && component.GetItem().itemID == item.itemID && !component.GetItem().IsMaxCount(0))
+			GameObject runeSlot = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
+			RuneItemSlot script = runeSlot.GetComponent<RuneItemSlot>();
+			if (!(script.GetItem() == null) && script.GetItem().itemID == item.itemID && !script.GetItem().IsMaxCount(0))
 			{
-				return component;
+				return script;
 			}
 		}
 		return null;
@@ -279,23 +279,23 @@ public partial class RuneInventory : SingletonMono<RuneInventory>
 	{
 		for (int i = 0; i < GetSlotCount(); i++)
 		{
-			GameObject gameObject = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
-			RuneItemSlot component = gameObject.GetComponent<RuneItemSlot>();
+			GameObject runeSlot = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
+			RuneItemSlot script = runeSlot.GetComponent<RuneItemSlot>();
 			bool exclude = false;
 			if (excludeSlots != null)
 			{
 				for (int j = 0; j < excludeSlots.Count; j++)
 				{
-					if (excludeSlots[j] == component)
+					if (excludeSlots[j] == script)
 					{
 						exclude = true;
 						break;
 					}
 				}
 			}
-			if (!exclude && component.IsEmpty())
+			if (!exclude && script.IsEmpty())
 			{
-				return component;
+				return script;
 			}
 		}
 		return null;

@@ -24,21 +24,21 @@ public partial class RuneInventory
 	{
 		for (int i = 0; i < GetSlotCount(); i++)
 		{
-			GameObject gameObject = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
-			RuneItemSlot component = gameObject.GetComponent<RuneItemSlot>();
+			GameObject runeSlot = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
+			RuneItemSlot script = runeSlot.GetComponent<RuneItemSlot>();
 			bool suitable = false;
 			if (item != null && item.itemType == ItemType.Rune)
 			{
-				if (component.IsEmpty())
+				if (script.IsEmpty())
 				{
 					suitable = true;
 				}
-				else if (item.canStack && component.GetItem().itemID == item.itemID && !component.GetItem().IsMaxCount(0))
+				else if (item.canStack && script.GetItem().itemID == item.itemID && !script.GetItem().IsMaxCount(0))
 				{
 					suitable = true;
 				}
 			}
-			component.SetSuitable(suitable);
+			script.SetSuitable(suitable);
 		}
 	}
 
@@ -46,9 +46,9 @@ public partial class RuneInventory
 	{
 		for (int i = 0; i < GetSlotCount(); i++)
 		{
-			GameObject gameObject = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
-			RuneItemSlot component = gameObject.GetComponent<RuneItemSlot>();
-			component.SetSuitable(suitable);
+			GameObject runeSlot = inventoryGrid.transform.Find("RuneSlotCol" + i).gameObject;
+			RuneItemSlot script = runeSlot.GetComponent<RuneItemSlot>();
+			script.SetSuitable(suitable);
 		}
 	}
 }
