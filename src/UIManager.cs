@@ -190,12 +190,12 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 			// OnClickMyGiftBox and OnClickPvPLog ignore repeat taps until then.
 			if(clicked) clicked = false;
 
-			bool flag = false;
+			bool autoRestartShown = false;
 			
 			int remainTime = DataManager.Instance.userData.GetRemainBuffTime(StoreBuffType.MagicItemFindChance);
 			if(remainTime > 0)
 			{
-				flag = true;
+				autoRestartShown = true;
 				autoRestart.gameObject.SetActive(true);
 				int min = remainTime / 60;
 				int sec = remainTime - 60 * min;
@@ -215,7 +215,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 			{
 				// When the auto-restart badge is also shown, the speed badge moves down so the two
 				// don't overlap. Otherwise it takes the top slot.
-				if(flag)
+				if(autoRestartShown)
 				{
 					gameSpeed.transform.localPosition = new Vector3(189.31f, 211.2f, 0);
 				}
@@ -1182,7 +1182,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 		sender.GetComponent<UIButton>().defaultColor = new Color(154/255f, 154/255f, 154/255f);
 		ItemTooltip.Instance.DisapearTooltip();
 
-		bool flag = false;
+		bool inventoryShown = false;
 		for(int i = 0; i < mainMenuButtons.Count; i++)
 		{
 			if(mainMenuButtons[i] == sender)
@@ -1194,7 +1194,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 					Tutorial.Instance.Disappear();
 				}
 				if (i == 2) {
-					flag = true;
+					inventoryShown = true;
 					inventoryMenu.SetActive(true);
 					Inventory.Instance.SetEnable();
 					// Opens the character panel automatically only on the first visit to the
@@ -1209,7 +1209,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 			}
 		}
 		// The character panel stays open only while the inventory menu is showing.
-		if (!flag) {
+		if (!inventoryShown) {
 			PopupCharacter.Instance.Close();
 		}
 	}
@@ -1462,7 +1462,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 		if(Util.isShowSystemPopup) return;
 		
 
-		bool flag = true;
+		bool canResumeBattle = true;
                 
 		int count = 0;
 		GameObject go = null;
@@ -1472,7 +1472,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 			// The character panel is not counted as a popup, but while it is open the battle is
 			// never unpaused here.
 			if (container.activeSelf && container.name == "PopupCharacter") {
-				flag = false;
+				canResumeBattle = false;
 			} else if(container.activeSelf)
 			{
 				count++;
@@ -1497,7 +1497,7 @@ public class UIManager : SingletonMono<UIManager>, iConnectResult
 			// With no popup open, input returns to the main UI and the battle resumes, except in
 			// arena mode, which controls its own pause.
 			SingletonMono<UIManager>.Instance.SetUICameraEventMask(LayerType.UI);
-			if (!GameManager.Instance.isPvPMode && flag) {
+			if (!GameManager.Instance.isPvPMode && canResumeBattle) {
 				GameManager.Instance.SetPausePlayBattle(false);	
 			}
 		}
